@@ -1,0 +1,32 @@
+using Android.Content;
+using Android.Widget;
+using App.Classes.Kit;
+
+namespace App.Droid.Classes
+{
+	public class HudService : IHudService
+	{
+		public void Show()
+		{
+			// A duration of -1 keeps the indicator up until Dismiss is called, and the clear mask
+			// blocks touches on the screen behind it.
+			AndroidHUD.AndHUD.Shared.Show(Xamarin.Forms.Forms.Context, null, -1, AndroidHUD.MaskType.Clear);
+		}
+
+		public void Show(string message)
+		{
+			AndroidHUD.AndHUD.Shared.Show(Xamarin.Forms.Forms.Context, message, -1, AndroidHUD.MaskType.Clear);
+		}
+
+		public void Show(string message, BCFont font)
+		{
+			// The font argument is ignored on this platform.
+			AndroidHUD.AndHUD.Shared.Show(Xamarin.Forms.Forms.Context, message, -1, AndroidHUD.MaskType.Clear);
+		}
+
+		public void Dismiss()
+		{
+			AndroidHUD.AndHUD.Shared.Dismiss();
+		}
+	}
+}

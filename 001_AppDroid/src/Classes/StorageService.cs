@@ -1,0 +1,31 @@
+using PerpetualEngine.Storage;
+
+namespace App.Droid.Classes
+{
+	public class StorageService : global::App.Classes.Kit.IStorage
+	{
+		/// <summary>
+		/// Every call opens the named group afresh, so nothing is cached between calls.
+		/// </summary>
+		public void Delete(string group, string key)
+		{
+			var storage = SimpleStorage.EditGroup(group);
+			storage.Delete(key);
+		}
+
+		public T Get<T>(string group, string key, T defaultValue)
+		{
+			var storage = SimpleStorage.EditGroup(group);
+			return storage.Get(key, defaultValue);
+		}
+
+		/// <summary>
+		/// The last argument is the value stored, despite its name.
+		/// </summary>
+		public void Put<T>(string group, string key, T defaultValue)
+		{
+			var storage = SimpleStorage.EditGroup(group);
+			storage.Put(key, defaultValue);
+		}
+	}
+}

@@ -1,0 +1,122 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using App.Classes.DTOs;
+
+namespace App.Classes.Managers
+{
+	public class DistanceManager
+	{
+		private HttpClient _client;
+
+		private static String APIUrl="https://maps.googleapis.com/maps/api/distancematrix/json";
+
+		private static String APIKey = "YOUR_GOOGLE_MAPS_API_KEY";
+
+		private static readonly Lazy<DistanceManager> _lazyInstance = new Lazy<DistanceManager>(() => new DistanceManager());
+
+		public DistanceManager()
+        {
+			this._client = new HttpClient();
+			this._client.BaseAddress = new Uri(APIUrl);
+        }
+
+		public static DistanceManager Instance
+		{
+			get { return _lazyInstance.Value; }
+		}
+
+		/// <summary>
+		/// One request covers all stores. Element i of the first row is written to stores[i], so
+		/// the destination order must match the list order. The same list is returned, updated in
+		/// place.
+		/// </summary>
+		public async Task<List<Store>> CalculateDistance(double originLatitude, double originLongtitude, List<Store> stores)
+		{
+			string desLocations = "";
+			for (var i = 0; i < stores.Count; i++)
+			{
+				var s = stores[i];
+				// InvariantCulture keeps '.' as the decimal separator whatever the device culture,
+				// since a comma would split a coordinate pair.
+				desLocations += string.Format(CultureInfo.InvariantCulture, "{0},{1}|", s.Latitude, s.Longitude);
+			}
+
+			string url = string.Format(CultureInfo.InvariantCulture, "{0}?units=metric&origins={1},{2}&destinations={3}&key={4}", APIUrl, originLatitude, originLongtitude, desLocations, APIKey);
+
+			try
+			{
+				var response = await _client.GetAsync(url);
+
+				var result = await this.ProcessResponse<DistanceDTO>(response);
+
+				if (result != null && result.Rows != null && result.Rows.Count > 0)
+				{
+					var map = result.Rows.FirstOrDefault();
+					if (map != null)
+					{
+						if (map.elements?.Count > 0)
+						{
+							for (int i = 0; i < map.elements.Count; i++)
+							{
+								// Skips any extra elements beyond the number of stores.
+								if (i < stores.Count)
+								{
+									var store = stores[i];
+
+									var e = map.elements[i];
+
+									// The value is in metres. It becomes 0, with null text, when
+									// an element has no distance.
+									store.Distance = e.Distance?.value ?? 0;
+
+									store.DistanceValue = e.Distance?.text;
+								}
+							}
+						}
+					}
+				}
+			}
+			catch (Exception)
+			{
+			}
+
+			return stores;
+		}
+
+		private async Task<T> ProcessResponse<T>(HttpResponseMessage response)
+		{
+			if (response.IsSuccessStatusCode)
+			{
+				// Special case for bool (since serialization doesn't work well with raw boolean values)
+				Type t = typeof(T);
+				if (t == typeof(bool))
+					return (T)(object)true;
+
+				// Process JSON response
+				try
+				{
+					var responseContent = await response.Content.ReadAsStringAsync();
+
+					return await Task.Run(() => JsonConvert.DeserializeObject<T>(responseContent));
+				}
+				catch (JsonSerializationException)
+				{
+				}
+				catch (Exception)
+				{
+				}
+			}
+			else
+			{
+				var responseContent = await response.Content.ReadAsStringAsync();
+			}
+
+			return default(T);
+		}
+	}
+}
