@@ -4,6 +4,7 @@ using Android.Text;
 using Android.Widget;
 using App.Classes.Kit;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App.Droid.Classes.AlertService))]
 namespace App.Droid.Classes
 {
 	public class AlertService : IAlertService

@@ -2,6 +2,7 @@ using Android.Content;
 using Android.Widget;
 using App.Classes.Kit;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App.Droid.Classes.HudService))]
 namespace App.Droid.Classes
 {
 	public class HudService : IHudService

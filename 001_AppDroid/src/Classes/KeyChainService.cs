@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using Android.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App.Droid.Classes.KeyChainService))]
 namespace App.Droid.Classes
 {
 	/// <summary>

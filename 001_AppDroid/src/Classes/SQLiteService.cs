@@ -5,6 +5,7 @@ using SQLite.Net;
 using SQLite.Net.Async;
 using SQLite.Net.Platform.XamarinAndroid;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App.Droid.Classes.SQLiteService))]
 namespace App.Droid.Classes
 {
 	public class SQLiteService : ISQLite

@@ -1,5 +1,6 @@
 using PerpetualEngine.Storage;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App.Droid.Classes.StorageService))]
 namespace App.Droid.Classes
 {
 	public class StorageService : global::App.Classes.Kit.IStorage

@@ -2,7 +2,6 @@ using App.Classes;
 using App.Classes.Kit;
 using App.Classes.Managers;
 using System;
-using App.Classes.Entities;
 using Xamarin.Forms;
 using Plugin.Connectivity;
 

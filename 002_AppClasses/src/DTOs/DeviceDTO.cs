@@ -171,19 +171,19 @@ namespace App.Classes.DTOs
                 var delta = (appConfig.leakageMid_s - appConfig.leakageLow_s) / 4;
                 if(leakageVal < delta)
                 {
-                    return ThemeManager.Ic_Galvalin_1;
+                    return ThemeManager.Ic_Rorigas_1;
                 }
                 else if (leakageVal < delta * 2)
                 {
-                    return ThemeManager.Ic_Galvalin_2;
+                    return ThemeManager.Ic_Rorigas_2;
                 }
                 else if (leakageVal < delta * 3)
                 {
-                    return ThemeManager.Ic_Galvalin_3;
+                    return ThemeManager.Ic_Rorigas_3;
                 }
                 else
                 {
-                    return ThemeManager.Ic_Galvalin_4;
+                    return ThemeManager.Ic_Rorigas_4;
                 }
             }
             else if (leakageVal < appConfig.leakageHig_s)
@@ -193,19 +193,19 @@ namespace App.Classes.DTOs
                 var delta = (appConfig.leakageHig_s - appConfig.leakageLow_s) / 4;
                 if (leakageVal < appConfig.leakageMid_s + delta)
                 {
-                    return ThemeManager.Ic_Galvalin_5;
+                    return ThemeManager.Ic_Rorigas_5;
                 }
                 else if (leakageVal < appConfig.leakageMid_s + delta * 2)
                 {
-                    return ThemeManager.Ic_Galvalin_6;
+                    return ThemeManager.Ic_Rorigas_6;
                 }
                 else if (leakageVal < appConfig.leakageMid_s + delta * 3)
                 {
-                    return ThemeManager.Ic_Galvalin_7;
+                    return ThemeManager.Ic_Rorigas_7;
                 }
                 else
                 {
-                    return ThemeManager.Ic_Galvalin_8;
+                    return ThemeManager.Ic_Rorigas_8;
                 }
             }
             else
@@ -215,19 +215,19 @@ namespace App.Classes.DTOs
                 var delta = (appConfig.leakageHig_e - appConfig.leakageHig_s) / 4;
                 if (leakageVal < appConfig.leakageHig_s + delta)
                 {
-                    return ThemeManager.Ic_Galvalin_9;
+                    return ThemeManager.Ic_Rorigas_9;
                 }
                 else if (leakageVal < appConfig.leakageHig_s + delta * 2)
                 {
-                    return ThemeManager.Ic_Galvalin_10;
+                    return ThemeManager.Ic_Rorigas_10;
                 }
                 else if (leakageVal < appConfig.leakageHig_s + delta * 3)
                 {
-                    return ThemeManager.Ic_Galvalin_11;
+                    return ThemeManager.Ic_Rorigas_11;
                 }
                 else
                 {
-                    return ThemeManager.Ic_Galvalin_12;
+                    return ThemeManager.Ic_Rorigas_12;
                 }
             }
         }

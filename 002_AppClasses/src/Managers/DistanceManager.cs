@@ -13,7 +13,7 @@ namespace App.Classes.Managers
 	{
 		private HttpClient _client;
 
-		private static String APIUrl="https://maps.googleapis.com/maps/api/distancematrix/json";
+		public static String APIUrl="https://maps.googleapis.com/maps/api/distancematrix/json";
 
 		private static String APIKey = "YOUR_GOOGLE_MAPS_API_KEY";
 

@@ -15,7 +15,7 @@ namespace App.Classes.Managers
 	/// </summary>
 	public class LocationManager
 	{
-		private static String APIUrl = "https://maps.googleapis.com/maps/api/geocode/json";
+		public static String APIUrl = "https://maps.googleapis.com/maps/api/geocode/json";
 
 		private static String APIKey = "YOUR_GOOGLE_MAPS_API_KEY";
 
@@ -94,7 +94,9 @@ namespace App.Classes.Managers
 
 		public async Task<String> CalculateDistance(double originLongtitude, double originLatitude, double desLongtitude, double desLatitude)
 		{
-			return null;
+			var destination = new Store { Latitude = desLatitude, Longitude = desLongtitude };
+			var stores = await DistanceManager.Instance.CalculateDistance(originLatitude, originLongtitude, new List<Store> { destination });
+			return stores[0].DistanceValue;
 		}
 
 	    public async Task<Plugin.Geolocator.Abstractions.Position> GetCurrentPosition()

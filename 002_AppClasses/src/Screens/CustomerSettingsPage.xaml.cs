@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using System.Globalization;
 using ZXing;
 using ZXing.Net.Mobile.Forms;
-using App.Classes.Components;
 using ZXing.Common;
 
 namespace App.Classes.Screens

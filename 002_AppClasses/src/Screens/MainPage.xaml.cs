@@ -6,7 +6,6 @@ using App.Classes.DTOs;
 using App.Classes.Managers;
 using App.Classes.Model;
 using App.Classes.Screens.AdminApplication;
-using App.Kit.Util;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 

@@ -2,7 +2,6 @@ using App.Classes.Cells;
 using App.Classes.DTOs;
 using App.Classes.Managers;
 using App.Classes.Model;
-using App.Classes.Presenters;
 using System;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;

@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using App.Classes.Managers;
-using App.Classes.Screens.Customer;
 using App.Classes.DTOs;
-using ZXing.Mobile;
 using ZXing.Net.Mobile.Forms;
 using Xamarin.Forms;
 
