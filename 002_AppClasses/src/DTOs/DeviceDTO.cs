@@ -188,9 +188,9 @@ namespace App.Classes.DTOs
             }
             else if (leakageVal < appConfig.leakageHig_s)
             {
-                // Width uses the span from low start to high start while steps begin at mid start;
-                // e.g. low 0, mid 100, high 200 gives 50-unit steps.
-                var delta = (appConfig.leakageHig_s - appConfig.leakageLow_s) / 4;
+                // Steps are a quarter of the mid start to high start span, counted from mid start;
+                // e.g. mid 100, high 200 gives 25-unit steps.
+                var delta = (appConfig.leakageHig_s - appConfig.leakageMid_s) / 4;
                 if (leakageVal < appConfig.leakageMid_s + delta)
                 {
                     return ThemeManager.Ic_Rorigas_5;
