@@ -94,6 +94,7 @@ namespace App.Classes.Screens
                                 // A 200 reply with no history still clears the previous rows.
                                 if (result.customerHistoryAsycDTO !=null)
                                 {
+                                    DataSource.Add(new PurchaseHistoryHeaderCellViewModel());
                                     foreach (var item in result.customerHistoryAsycDTO.customerHistory)
                                     {
                                         DataSource.Add(new PurchaseHistoryDataCellViewModel(item));
