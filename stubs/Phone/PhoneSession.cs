@@ -332,7 +332,7 @@ namespace Phone
             return (T)Activator.CreateInstance(type);
         }
 
-        // Waits until the main thread has nothing to do, no HTTP request is in flight, the thread pool is idle and
+        // Waits until the main thread has nothing to do, no HTTP request is in flight, no pool work is queued and
         // the HUD is down, for a short quiet period (animation ticks do not count).
         void Settle()
         {
@@ -353,13 +353,10 @@ namespace Phone
             }
         }
 
+        // Queued work only: threads that a host (a test runner, a server in the same process) keeps busy don't count.
         static bool PoolIdle()
         {
-            int maxWorkers, maxIo, freeWorkers, freeIo;
-            ThreadPool.GetMaxThreads(out maxWorkers, out maxIo);
-            ThreadPool.GetAvailableThreads(out freeWorkers, out freeIo);
-            var busy = maxWorkers - freeWorkers - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
-            return busy <= 0 && ThreadPool.PendingWorkItemCount == 0;
+            return ThreadPool.PendingWorkItemCount == 0;
         }
 
         // Runs the action on the phone's main thread and waits for it; an exception shows as `! exception: ...`.

@@ -1,0 +1,81 @@
+using System.Linq;
+using App.Classes.Managers;
+using App.Classes.Screens;
+using Xamarin.Forms;
+using Xunit;
+
+namespace AppTests
+{
+    // The customer build's screens, opened directly on the shared phone (no menu of the staff build reaches them).
+    [Collection("app")]
+    public class CustomerScreensTests
+    {
+        readonly AppFixture app;
+
+        public CustomerScreensTests(AppFixture app)
+        {
+            this.app = app;
+        }
+
+        [Fact]
+        public void ScanningRegistersThePhonesDeviceThenHistoryListsItsPurchases()
+        {
+            app.Open(() => new RegisterCusDevicePage());
+            Assert.DoesNotContain("=== Đăng ký thiết bị ===", app.Phone.Run("scan GS-1001"));
+            var device = StorageManager.Instance.RegisterDevice();
+            Assert.Equal("GS-1001 KH001 Phạm Thị Lan", device.deviceId + " " + device.customerCode + " " + device.customer?.name);
+            var main = false;
+            app.Phone.Invoke(() => main = global::App.App.CurrentApp.MainPage is MainGlobalPage);
+            Assert.True(main);
+            app.Open(() => new PurchaseHistoryCusPage());
+            Assert.Contains("  1. Ngày | Tên Hàng | Số Lượng\n  2. 2025-03-02 | Gas Minh An xanh 12kg | 1\n"
+                + "  3. 2025-04-18 | Gas Minh An xanh 12kg | 1\n  4. 2025-04-18 | Van điều áp tự động | 1\n", app.Phone.Screen());
+        }
+
+        [Fact]
+        public void StoreMapPinsNearestStoresAndMovesToAPickedAddress()
+        {
+            StorageManager.Instance.UnregisterDevice();
+            app.Phone.Run("gps 21.03 105.80");
+            app.Open(() => new StoreListMapPage());
+            Assert.Matches(@"region 21\.03000,105\.80000 radius 3000 m\n  pin: 2\.1 km - CH Gas Minh An Cầu Giấy .*\n"
+                + @"  pin: 3\.1 km - CH Gas Minh An Đống Đa .*\n  pin: 3\.9 km - CH Gas Minh An Thanh Xuân .*\n", app.Phone.Screen());
+            Assert.Contains("list AddressListview:\n  1. 40 Láng Hạ, Thành Công, Ba Đình, Hà Nội\n", app.Phone.Run("type SearchBar Láng Hạ"));
+            var screen = app.Phone.Run("pick AddressListview 1");
+            Assert.Contains("region 21.01630,105.81570 radius 3000 m\n  pin: 922 m - CH Gas Minh An Đống Đa", screen);
+            Assert.Contains("entry SearchBar: 40 Láng Hạ, Thành Công, Ba Đình, Hà Nội\n", screen);
+            Assert.DoesNotContain("list AddressListview", screen);
+        }
+
+        [Fact]
+        public void ShoppingCartChecksOutToTheManagerPage()
+        {
+            ShoppingPage shop = null;
+            app.Open(() => shop = new ShoppingPage());
+            app.Phone.Invoke(() =>
+            {
+                var plus = Views(shop).OfType<Image>().First(i => (i.Source as FileImageSource)?.File == "ic_plus");
+                plus.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(plus);
+            });
+            Assert.Contains("[Thanh toán (1)]", app.Phone.Screen());
+            Assert.Contains("CPS Gas Vàng 12kg\nTổng: 300000\n-\n1\n+\n", app.Phone.Run("tap CheckOutButton"));
+            Assert.Equal("300000", app.Top<ShoppingManagerPage>().TotalPrice);
+            Assert.Contains("Tổng: 600000\n-\n2\n", app.Phone.Run("tap +"));
+            Assert.Equal("600000", app.Top<ShoppingManagerPage>().TotalPrice);
+            Assert.Contains("Tổng: 300000\n-\n1\n", app.Phone.Run("tap -"));
+            Assert.Equal("300000", app.Top<ShoppingManagerPage>().TotalPrice);
+        }
+
+        [Fact]
+        public void WebviewPageShowsTheShopWithItsTitle()
+        {
+            app.Open(() => new WebviewPage());
+            Assert.StartsWith("=== Mua sắm ===\nweb: http://shop.gasstore.example/\n", app.Phone.Screen());
+        }
+
+        static System.Collections.Generic.IEnumerable<Element> Views(Element e)
+        {
+            return new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Views));
+        }
+    }
+}
