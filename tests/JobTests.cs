@@ -30,17 +30,29 @@ namespace AppTests
         }
 
         [Fact]
+        public void Start_ServerOutOfReachKeepsTheStoredSettings()
+        {
+            using var run = new PhoneRun();
+            run.Run(PhoneRun.Login);
+            run.Server.Stop();
+            Assert.StartsWith(LoginTitle, run.Run()[0]);
+            var storage = string.Concat(Directory.GetFiles(Path.Combine(run.Home, "Documents"), "SimpleStorage.*.json").Select(File.ReadAllText));
+            Assert.Contains("\"phone_contact_1\":\"(024) 0000 0100\"", storage);
+        }
+
+        [Fact]
         public void Login_NoNetworkAndWrongPasswordAreToldThenTheRightOneOpensTheList()
         {
             using var run = new PhoneRun();
-            var s = run.Run("network off", "type UserNameEntry nhanvien1", "type PasswordEntry sai", "tap Kích hoạt", "press OK",
-                "network on", "tap Kích hoạt", "press OK", "type PasswordEntry matkhau1", "tap Kích hoạt");
-            Assert.Contains("dialog:  | Hãy kiểm tra lại kết nối mạng | [OK]", s[4]);
-            Assert.StartsWith(LoginTitle, s[7]);
-            Assert.Contains("dialog:  | 401 - Sai tên đăng nhập hoặc mật khẩu | [OK]", s[7]);
-            Assert.StartsWith(List, s[10]);
-            Assert.Contains("1. Phạm Thị Lan | 0901000001 | 25 Ngõ 68 Cầu Giấy", s[10]);
-            Assert.DoesNotContain("dialog:", s[10]);
+            var s = run.Run("tap Kích hoạt", "press OK", "network off", "type UserNameEntry nhanvien1", "type PasswordEntry sai",
+                "tap Kích hoạt", "press OK", "network on", "tap Kích hoạt", "press OK", "type PasswordEntry matkhau1", "tap Kích hoạt");
+            Assert.Contains("dialog:  | 401 - Sai tên đăng nhập hoặc mật khẩu | [OK]", s[1]);
+            Assert.Contains("dialog:  | Hãy kiểm tra lại kết nối mạng | [OK]", s[6]);
+            Assert.StartsWith(LoginTitle, s[9]);
+            Assert.Contains("dialog:  | 401 - Sai tên đăng nhập hoặc mật khẩu | [OK]", s[9]);
+            Assert.StartsWith(List, s[12]);
+            Assert.Contains("1. Phạm Thị Lan | 0901000001 | 25 Ngõ 68 Cầu Giấy", s[12]);
+            Assert.DoesNotContain("dialog:", s[12]);
         }
 
         [Fact]

@@ -112,7 +112,8 @@ namespace SupplierServer
         string UserActivate(JObject o)
         {
             var name = Str(o, "user_name");
-            if (!string.IsNullOrEmpty(name))
+            var active = Str(o, "active_token");
+            if (!string.IsNullOrEmpty(name) || string.IsNullOrEmpty(active))
             {
                 var user = _data.Users.FirstOrDefault(u => string.Equals(u.UserName, name, StringComparison.OrdinalIgnoreCase));
                 if (user == null || user.Pwd != Str(o, "pwd"))
@@ -124,8 +125,7 @@ namespace SupplierServer
                 FillUser(o, token);
                 return "Kích hoạt thành công";
             }
-            var active = Str(o, "active_token");
-            if (active != null && _sessions.ContainsKey(active))
+            if (_sessions.ContainsKey(active))
             {
                 FillUser(o, active);
             }

@@ -34,8 +34,12 @@ namespace App
                 Content = new Image { Source = ThemeManager.Ic_Logo }
             };
 
+            // Only a config the server sent (it carries its update time) replaces the stored settings
             var appConfig = await ApiManager.Instance.GetAppConfig();
-            StorageManager.Instance.SaveAppConfig(appConfig);
+            if (appConfig.lastUpdateTime != default(DateTime))
+            {
+                StorageManager.Instance.SaveAppConfig(appConfig);
+            }
 
             if (Global.Instance.IsAdminApplication())
             {
