@@ -48,24 +48,6 @@ namespace AppTests
             return top;
         }
 
-        // Runs the action with a new, empty private folder for the app's files.
-        public static void WithHome(Action action)
-        {
-            var old = Environment.GetEnvironmentVariable("HOME");
-            var home = NewFolder();
-            Environment.SetEnvironmentVariable("HOME", home);
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify));
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("HOME", old);
-                Directory.Delete(home, true);
-            }
-        }
-
         public void Dispose()
         {
             Server.Dispose();

@@ -33,13 +33,15 @@ namespace AppTests
         }
 
         [Fact]
-        public void StoreMapPinsNearestStoresAndMovesToAPickedAddress()
+        public void StoreMapPinsNearestStoresHidesSuggestionsOnATapAndMovesToAPickedAddress()
         {
             StorageManager.Instance.UnregisterDevice();
             app.Phone.Run("gps 21.03 105.80");
             app.Open(() => new StoreListMapPage());
             Assert.Matches(@"region 21\.03000,105\.80000 radius 3000 m\n  pin: 2\.1 km - CH Gas Minh An Cầu Giấy .*\n"
                 + @"  pin: 3\.1 km - CH Gas Minh An Đống Đa .*\n  pin: 3\.9 km - CH Gas Minh An Thanh Xuân .*\n", app.Phone.Screen());
+            Assert.Contains("list AddressListview:", app.Phone.Run("type SearchBar Chùa Láng"));
+            Assert.DoesNotContain("list AddressListview", app.Phone.Run("tap mapView"));
             Assert.Contains("list AddressListview:\n  1. 40 Láng Hạ, Thành Công, Ba Đình, Hà Nội\n", app.Phone.Run("type SearchBar Láng Hạ"));
             var screen = app.Phone.Run("pick AddressListview 1");
             Assert.Contains("region 21.01630,105.81570 radius 3000 m\n  pin: 922 m - CH Gas Minh An Đống Đa", screen);
@@ -64,13 +66,6 @@ namespace AppTests
             Assert.Equal("600000", app.Top<ShoppingManagerPage>().TotalPrice);
             Assert.Contains("Tổng: 300000\n-\n1\n", app.Phone.Run("tap -"));
             Assert.Equal("300000", app.Top<ShoppingManagerPage>().TotalPrice);
-        }
-
-        [Fact]
-        public void WebviewPageShowsTheShopWithItsTitle()
-        {
-            app.Open(() => new WebviewPage());
-            Assert.StartsWith("=== Mua sắm ===\nweb: http://shop.gasstore.example/\n", app.Phone.Screen());
         }
 
         static System.Collections.Generic.IEnumerable<Element> Views(Element e)

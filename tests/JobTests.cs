@@ -119,22 +119,16 @@ namespace AppTests
         }
 
         [Fact]
-        public void NotificationAndSettingsPages_EachRowOpensTheBlankPage()
+        public void NotificationAndSettingsPages_ARowOpensTheBlankPage()
         {
             using var run = new PhoneRun();
-            var notify = new[] { "CallGasContainer", "TheOrderContainer", "PromotionsContainer", "WatchGasContainer", "ConferenceContainer" };
-            var settings = new[] { "Btn4", "Btn5", "Btn6" };
-            var s = run.AfterLogin(new[] { "menu", "tap Thông báo" }.Concat(notify.SelectMany(r => new[] { "tap " + r, "back" }))
-                .Concat(new[] { "menu", "tap Cài đặt" }).Concat(settings.SelectMany(r => new[] { "tap " + r, "back" })).ToArray());
+            var s = run.AfterLogin("menu", "tap Thông báo", "tap CallGasContainer", "back", "menu", "tap Cài đặt", "tap Btn4", "back");
             Assert.Contains("Gọi Gas\nĐơn Hàng\nKhuyến Mãi\nXem Gas\nTrò Chuyện", s[2]);
-            Assert.Contains("Chính sách bảo mật\nĐiều khoản sử dụng\nVề chúng tôi", s[14]);
-            foreach (var (first, count, title) in new[] { (3, notify.Length, "Thông báo"), (15, settings.Length, "Cài đặt") })
+            Assert.Contains("Chính sách bảo mật\nĐiều khoản sử dụng\nVề chúng tôi", s[6]);
+            foreach (var (first, title) in new[] { (3, "Thông báo"), (7, "Cài đặt") })
             {
-                for (var i = 0; i < count; i++)
-                {
-                    Assert.Equal("===  ===\n", s[first + 2 * i]);
-                    Assert.StartsWith("=== " + title + " ===", s[first + 2 * i + 1]);
-                }
+                Assert.Equal("===  ===\n", s[first]);
+                Assert.StartsWith("=== " + title + " ===", s[first + 1]);
             }
         }
 

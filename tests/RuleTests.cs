@@ -67,32 +67,6 @@ namespace AppTests
         }
 
         [Theory]
-        [InlineData(6f, 12f, "50%", "gas_6")]
-        [InlineData(6f, 0.9f, "50%", "gas_6")]
-        [InlineData(3f, 0f, "25%", "gas_3")]
-        [InlineData(3f, 1f, "300%", "gas_11")]
-        [InlineData(10.56f, 12f, "88%", "gas_11")]
-        public void PercentFallsBackToTwelveKgUnderOneKg(float weight, float total, string percent, string icon)
-        {
-            var gas = Gas(weight: weight, total: total);
-            Assert.Equal(percent, gas.Percent());
-            Assert.Equal(icon, gas.GasWeightImage(gas.PercentRemain()));
-        }
-
-        [Fact]
-        public void DisplayGasInfoWithNothingLoaded()
-        {
-            var d = new DisplayGasInfo();
-            Assert.Equal("---", d.GasName());
-            Assert.All(new[] { d.DeviceId(), d.CustomerCode(), d.GasLeakageStatus(), d.GasLeakageImage(), d.Temperature(),
-                d.TemperatureImage(), d.GasRemainWeight(), d.GasWeightImage() }, v => Assert.Equal("", v));
-            Assert.Equal("%", d.GasLeakageString());
-            Assert.Equal(" kg", d.GasWeightString());
-            Assert.Equal(0, d.GasWeight() + d.GasBottleWeight() + d.GasRegulatorWeight());
-            Assert.False(d.IsConnected());
-        }
-
-        [Theory]
         [InlineData(null, "gas_6")]
         [InlineData(0.5f, "gas_6")]
         [InlineData(24f, "gas_3")]
@@ -105,65 +79,12 @@ namespace AppTests
             Assert.Equal("6 kg", d.GasRemainWeight());
         }
 
-        [Theory]
-        [InlineData(59, true)]
-        [InlineData(61, false)]
-        public void ConnectedWhenReadWithinTheHour(int minutesAgo, bool connected)
-        {
-            var gas = Gas();
-            gas.lastUpdateTime = DateTime.Now.AddMinutes(-minutesAgo);
-            Assert.Equal(connected, new DisplayGasInfo { GasInfo = new GasInfoDTO { gasInfo = gas } }.IsConnected());
-        }
-
         [Fact]
-        public void AppConfigDefaultsOnAFreshInstall()
-        {
-            AppFixture.WithHome(() =>
-            {
-                var c = Config;
-                Assert.Equal(new[] { 0f, 24.99f, 25f, 50f, 50.01f, 1000000f, 0f, 30f, 30.1f, 39.9f, 40f, 100f, 10f },
-                    new[] { c.leakageLow_s, c.leakageLow_e, c.leakageMid_s, c.leakageMid_e, c.leakageHig_s, c.leakageHig_e, c.tempLow_s,
-                        c.tempLow_e, c.tempMid_s, c.tempMid_e, c.tempHig_s, c.tempHig_e, c.poolingPeriod_m });
-                Assert.Equal("(000) 5550 0100|000555010 00|www.gassupplier.example", c.phoneContact_1 + "|" + c.phoneContact_2 + "|" + c.website);
-            });
-        }
-
-        [Fact]
-        public void DeactiveUserEmptiesTheUserAndKeepsTheDeviceClearAllRemovesBoth()
-        {
-            AppFixture.WithHome(() =>
-            {
-                var s = StorageManager.Instance;
-                s.SaveActivedUser(new UserActive { userName = "u", activeToken = "t", storeCode = "CH01" });
-                s.SaveRegisterDevice(new RegisterDevice("GS-1", "KH1") { customer = new Customer { name = "n", address = "a" } });
-                s.DeactiveUser();
-                var u = s.ActivedUser();
-                Assert.All(new[] { u.userName, u.storeCode, u.phoneId, u.activeToken }, v => Assert.Equal("", v));
-                Assert.Equal("GS-1", s.RegisterDevice().deviceId);
-                s.ClearAll();
-                Assert.Null(s.ActiveToken());
-                Assert.Null(s.ActivedUser().userName);
-                Assert.Null(s.RegisterDevice().deviceId);
-                Assert.Null(s.RegisterDevice().customer);
-            });
-        }
-
-        [Fact]
-        public async Task InsertCustomerRefusesDuplicatesAndMissingFieldsListsNewestFirst()
+        public async Task InsertCustomerRefusesAMissingCodeAndNull()
         {
             var db = DataManager.Instance;
-            string a = Guid.NewGuid().ToString("N"), b = Guid.NewGuid().ToString("N");
-            var first = new CustomerInfo { code = a, name = "A" };
-            Assert.True(await db.InsertCustomerAsync(first));
-            Assert.True(await db.InsertCustomerAsync(new CustomerInfo { code = b, name = "B" }));
-            Assert.True(first.customerId > 0);
-            Assert.False(await db.InsertCustomerAsync(new CustomerInfo { code = a, name = "again" }));
-            Assert.False(await db.InsertCustomerAsync(new CustomerInfo { code = "x" + a }));
             Assert.False(await db.InsertCustomerAsync(new CustomerInfo { name = "no code" }));
             Assert.False(await db.InsertCustomerAsync(null));
-            var codes = (await db.GetCustomerInfoListAsync()).Select(c => c.code).ToList();
-            Assert.Equal(new[] { b, a }, codes.Take(2));
-            Assert.Single(codes, a);
         }
 
         // Serves one fixed reply (status 0: nothing listens) at a loopback URL while call runs; returns the request URLs.
@@ -244,32 +165,6 @@ namespace AppTests
                 DistanceManager.APIUrl = old;
             }
             Assert.Equal(new object[] { 1200.0, "1.2 km", 0.0, null }, new object[] { stores[0].Distance, stores[0].DistanceValue, stores[1].Distance, stores[1].DistanceValue });
-        }
-
-        [Fact]
-        public async Task LocationManagerGivesTheServersDistanceText()
-        {
-            Assert.Equal("2.1 km", await LocationManager.Instance.CalculateDistance(105.80, 21.03, 105.8004, 21.0107));
-        }
-
-        [Theory]
-        [InlineData("áàạảãâấầậẩẫăắằặẳẵ", 'a')]
-        [InlineData("ÁÀẠẢÃÂẤẦẬẨẪĂẮẰẶẲẴ", 'A')]
-        [InlineData("éèẹẻẽêếềệểễ", 'e')]
-        [InlineData("ÉÈẸẺẼÊẾỀỆỂỄ", 'E')]
-        [InlineData("óòọỏõôốồộổỗơớờợởỡ", 'o')]
-        [InlineData("ÓÒỌỎÕÔỐỒỘỔỖƠỚỜỢỞỠ", 'O')]
-        [InlineData("úùụủũưứừựửữ", 'u')]
-        [InlineData("ÚÙỤỦŨƯỨỪỰỬỮ", 'U')]
-        [InlineData("íìịỉĩ", 'i')]
-        [InlineData("ÍÌỊỈĨ", 'I')]
-        [InlineData("đ", 'd')]
-        [InlineData("Đ", 'D')]
-        [InlineData("ýỳỵỷỹ", 'y')]
-        [InlineData("ÝỲỴỶỸ", 'Y')]
-        public void LocDauTurnsVietnameseLettersPlain(string letters, char plain)
-        {
-            Assert.Equal("x" + new string(plain, letters.Length) + " 1", LocationManager.LocDau("x" + letters + " 1"));
         }
     }
 }

@@ -12,10 +12,6 @@ namespace Android.App
     {
         readonly List<IActivityLifecycleCallbacks> callbacks = new List<IActivityLifecycleCallbacks>();
 
-        public Application()
-        {
-        }
-
         public Application(IntPtr javaReference, JniHandleOwnership transfer)
         {
         }
@@ -104,8 +100,6 @@ namespace Android.App
 
         public string Icon { get; set; }
 
-        public string Theme { get; set; }
-
         public bool MainLauncher { get; set; }
 
         public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
@@ -121,9 +115,6 @@ namespace Android.App
     {
         public IntentFilterAttribute(string[] actions)
         {
-            Actions = actions;
         }
-
-        public string[] Actions { get; }
     }
 }

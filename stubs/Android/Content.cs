@@ -83,8 +83,6 @@ namespace Android.Content
         ISharedPreferencesEditor Remove(string key);
 
         void Apply();
-
-        bool Commit();
     }
 
     // One preferences file, read and written whole as Android's shared_prefs/NAME.xml.
@@ -175,13 +173,7 @@ namespace Android.Content
 
             public void Apply()
             {
-                Commit();
-            }
-
-            public bool Commit()
-            {
                 owner.Save(puts, removes);
-                return true;
             }
         }
     }

@@ -12,12 +12,9 @@ namespace Android.Content.PM
             var manifest = Manifest.Read();
             if (manifest.Attribute("package")?.Value != packageName)
                 throw new InvalidOperationException("Package not found: " + packageName);
-            int versionCode;
-            int.TryParse(manifest.Attribute(Manifest.Android + "versionCode")?.Value, out versionCode);
             return new PackageInfo
             {
-                VersionName = manifest.Attribute(Manifest.Android + "versionName")?.Value,
-                VersionCode = versionCode
+                VersionName = manifest.Attribute(Manifest.Android + "versionName")?.Value
             };
         }
     }
@@ -25,14 +22,11 @@ namespace Android.Content.PM
     public class PackageInfo
     {
         public string VersionName { get; set; }
-
-        public int VersionCode { get; set; }
     }
 
     [Flags]
     public enum PackageInfoFlags
     {
-        Activities = 1
     }
 
     [Flags]

@@ -203,8 +203,6 @@ namespace SupplierServer
             {
                 customer = _data.Customers.FirstOrDefault(c => c.Code == device.CustomerCode)
                     ?? throw new Refusal(409, "Thiết bị " + device.DeviceId + " chưa được đăng ký cho khách hàng nào");
-                device.PhoneId = Str(o, "phone_id");
-                device.PhoneName = Str(o, "phone_name");
             }
             o["device_id"] = device.DeviceId;
             o["customer_code"] = customer.Code;
@@ -222,8 +220,6 @@ namespace SupplierServer
                 throw new Refusal(409, "Thiết bị " + device.DeviceId + " chưa được đăng ký cho khách hàng nào");
             }
             device.CustomerCode = null;
-            device.PhoneId = null;
-            device.PhoneName = null;
             return "Hủy đăng ký thiết bị thành công";
         }
 

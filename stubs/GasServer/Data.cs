@@ -103,10 +103,6 @@ namespace SupplierServer
         public DateTime? LastUpdateTime { get; set; }
         [JsonIgnore]
         public DateTime Time { get; set; }
-        [JsonIgnore]
-        public string PhoneId { get; set; }
-        [JsonIgnore]
-        public string PhoneName { get; set; }
     }
 
     public sealed class PlaceData

@@ -164,7 +164,7 @@ namespace Phone
                     double latitude, longitude;
                     if (parts.Length == 2 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out latitude)
                         && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out longitude))
-                        CrossGeolocator.Current.CurrentPosition = new Plugin.Geolocator.Abstractions.Position(latitude, longitude) { Timestamp = DateTimeOffset.Now };
+                        CrossGeolocator.Current.CurrentPosition = new Plugin.Geolocator.Abstractions.Position(latitude, longitude);
                     else
                         Say("! gps LAT LNG");
                     break;

@@ -43,11 +43,6 @@ namespace Phone
         // The pages on screen, from the main page down to the one the user sees.
         public readonly List<Page> Chain = new List<Page>();
 
-        public Page Page
-        {
-            get { return Chain.LastOrDefault(); }
-        }
-
         public static ScreenReader Read(Application app)
         {
             var reader = new ScreenReader();
@@ -339,7 +334,7 @@ namespace Phone
             var region = map.Region == null ? "no region" : string.Format(CultureInfo.InvariantCulture, "region {0:0.00000},{1:0.00000} radius {2:0} m",
                 map.Region.Center.Latitude, map.Region.Center.Longitude, map.Region.Radius.Meters);
             Lines.Add("map" + label + ": " + region);
-            Add(map);
+            Add(map).Tap = map.SendMapClicked;
             foreach (var pin in map.Pins.ToList())
             {
                 Lines.Add(string.Format(CultureInfo.InvariantCulture, "  pin: {0} | {1} @ {2:0.00000},{3:0.00000}",
@@ -357,7 +352,7 @@ namespace Phone
                 var points = new List<string>();
                 foreach (var item in series.ItemsSource ?? new object[0])
                     points.Add(Value(item, series.XBindingPath) + "=" + Value(item, series.YBindingPath));
-                Lines.Add("  series" + (string.IsNullOrEmpty(series.Label) ? "" : " " + series.Label) + ": " + string.Join(", ", points));
+                Lines.Add("  series: " + string.Join(", ", points));
             }
         }
 

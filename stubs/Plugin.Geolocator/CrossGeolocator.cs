@@ -58,10 +58,6 @@ namespace Plugin.Geolocator.Abstractions
 {
 	public class Position
 	{
-		public Position()
-		{
-		}
-
 		public Position(double latitude, double longitude)
 		{
 			Latitude = latitude;

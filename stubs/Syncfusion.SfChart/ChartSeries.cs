@@ -17,11 +17,6 @@ namespace Syncfusion.SfChart.XForms
 
         public string XBindingPath { get; set; }
         public string YBindingPath { get; set; }
-        public string Label { get; set; }
-    }
-
-    public class LineSeries : ChartSeries
-    {
     }
 
     public class ColumnSeries : ChartSeries

@@ -21,7 +21,6 @@ namespace Xamarin.Forms.GoogleMaps
         }
 
         public double Meters { get; }
-        public double Kilometers => Meters / 1000;
 
         public static Distance FromMeters(double meters)
         {

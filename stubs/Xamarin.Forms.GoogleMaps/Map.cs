@@ -23,16 +23,16 @@ namespace Xamarin.Forms.GoogleMaps
             Region = span;
         }
 
-        public void SendMapClicked(Position point)
+        public void SendMapClicked()
         {
             SelectedPin = null;
-            MapClicked?.Invoke(this, new MapClickedEventArgs(point));
+            MapClicked?.Invoke(this, new MapClickedEventArgs());
         }
 
         public void SendPinClicked(Pin pin)
         {
             SelectedPin = pin;
-            PinClicked?.Invoke(this, new PinClickedEventArgs(pin));
+            PinClicked?.Invoke(this, new PinClickedEventArgs());
             pin.SendClicked();
         }
     }
@@ -46,21 +46,9 @@ namespace Xamarin.Forms.GoogleMaps
 
     public class MapClickedEventArgs : EventArgs
     {
-        public MapClickedEventArgs(Position point)
-        {
-            Point = point;
-        }
-
-        public Position Point { get; }
     }
 
     public class PinClickedEventArgs : EventArgs
     {
-        public PinClickedEventArgs(Pin pin)
-        {
-            Pin = pin;
-        }
-
-        public Pin Pin { get; }
     }
 }

@@ -6,9 +6,7 @@ namespace Xamarin.Forms.GoogleMaps
     public enum PinType
     {
         Generic,
-        Place,
-        SavedPin,
-        SearchResult
+        Place
     }
 
     public class Pin

@@ -12,7 +12,7 @@ namespace Xamarin.Forms
     {
         public static Context Context { get; private set; }
 
-        public static bool IsInitialized { get; private set; }
+        static bool IsInitialized { get; set; }
 
         public static void Init(Context activity, Bundle bundle)
         {

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace Xamarin.Forms.Platform.Android
@@ -91,38 +90,6 @@ namespace Xamarin.Forms.Platform.Android
                 work.Enqueue(action);
                 Monitor.PulseAll(gate);
             }
-        }
-
-        // Runs the action on the main thread and waits for it; its exception is thrown here.
-        public static void Invoke(Action action)
-        {
-            if (IsMainThread)
-            {
-                action();
-                return;
-            }
-            Exception error = null;
-            using (var done = new ManualResetEventSlim())
-            {
-                Post(() =>
-                {
-                    try
-                    {
-                        action();
-                    }
-                    catch (Exception e)
-                    {
-                        error = e;
-                    }
-                    finally
-                    {
-                        done.Set();
-                    }
-                });
-                done.Wait();
-            }
-            if (error != null)
-                ExceptionDispatchInfo.Capture(error).Throw();
         }
 
         public static void StartTimer(TimeSpan interval, Func<bool> callback)
@@ -249,11 +216,6 @@ namespace Xamarin.Forms.Platform.Android
             public override void Post(SendOrPostCallback d, object state)
             {
                 MainThread.Post(() => d(state));
-            }
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                Invoke(() => d(state));
             }
 
             public override SynchronizationContext CreateCopy()

@@ -1,6 +1,6 @@
 // Stand-in for the Xamarin.Forms Android platform's renderers, as far as pages go: it enables each page it shows,
-// sends Appearing/Disappearing as pages come to and leave the screen, answers DisplayAlert/DisplayActionSheet with
-// Android dialogs, and keeps the URIs the app asked to open for the phone to show.
+// sends Appearing/Disappearing as pages come to and leave the screen, answers DisplayActionSheet with an Android
+// dialog, and keeps the URIs the app asked to open for the phone to show.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,7 +47,6 @@ namespace Xamarin.Forms.Platform.Android
             if (application == null)
                 throw new ArgumentNullException(nameof(application));
             Application = application;
-            MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, args) => ShowAlert(args));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (page, args) => ShowActionSheet(args));
             MainThread.AfterWork = Refresh;
             application.SendStart();
@@ -96,19 +95,6 @@ namespace Xamarin.Forms.Platform.Android
         static void Enable(Page page)
         {
             ((IVisualElementController)page).IsPlatformEnabled = true;
-        }
-
-        static void ShowAlert(AlertArguments arguments)
-        {
-            var builder = new AlertDialog.Builder(Forms.Context);
-            builder.SetTitle(arguments.Title);
-            builder.SetMessage(arguments.Message);
-            if (arguments.Accept != null)
-                builder.SetPositiveButton(arguments.Accept, (o, e) => arguments.SetResult(true));
-            builder.SetNegativeButton(arguments.Cancel, (o, e) => arguments.SetResult(false));
-            var dialog = builder.Create();
-            dialog.CancelEvent += (o, e) => arguments.SetResult(false);
-            dialog.Show();
         }
 
         static void ShowActionSheet(ActionSheetArguments arguments)

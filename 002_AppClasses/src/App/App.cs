@@ -83,7 +83,8 @@ namespace App
 
         public void ToogleMenu(bool show)
         {
-            if (MainPage is MasterDetailPage masterDetailPage)
+            var masterDetailPage = MainPage as MasterDetailPage;
+            if (masterDetailPage != null)
             {
                 masterDetailPage.IsPresented = show;
             }
@@ -150,7 +151,8 @@ namespace App
         /// </summary>
         void PushOnDetail(Page page)
         {
-            if (MainPage is MasterDetailPage masterDetailPage)
+            var masterDetailPage = MainPage as MasterDetailPage;
+            if (masterDetailPage != null)
             {
                 masterDetailPage.Detail.Navigation.PushAsync(page);
             }

@@ -1,12 +1,9 @@
-using System.ComponentModel;
-
 namespace App.Classes.Kit
 {
     /// <summary>
-    /// Base of the cell view models, so bindings can observe them.
+    /// Base of the cell view models that the lists bind their rows to.
     /// </summary>
-    public class BaseViewModel : INotifyPropertyChanged
+    public class BaseViewModel
     {
-        public event PropertyChangedEventHandler PropertyChanged;
     }
 }

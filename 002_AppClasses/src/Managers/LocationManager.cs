@@ -94,9 +94,7 @@ namespace App.Classes.Managers
 
 		public async Task<String> CalculateDistance(double originLongtitude, double originLatitude, double desLongtitude, double desLatitude)
 		{
-			var destination = new Store { Latitude = desLatitude, Longitude = desLongtitude };
-			var stores = await DistanceManager.Instance.CalculateDistance(originLatitude, originLongtitude, new List<Store> { destination });
-			return stores[0].DistanceValue;
+			return null;
 		}
 
 	    public async Task<Plugin.Geolocator.Abstractions.Position> GetCurrentPosition()

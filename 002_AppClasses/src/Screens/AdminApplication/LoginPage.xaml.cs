@@ -19,29 +19,35 @@ namespace App.Classes.Screens.AdminApplication
         {
             if (!Global.Instance.IsConnectionAvailable())
             {
-                Global.Instance.AlertService.DisplayAlert(null, ThemeManager.Error_No_Connection, "OK");
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    Global.Instance.AlertService.DisplayAlert(null, ThemeManager.Error_No_Connection, "OK");
+                });
                 return;
             }
 
             Global.Instance.ShowHud("");
             var result = await ApiManager.Instance.ActiveUser(UserNameEntry.Text, PasswordEntry.Text);
-            Global.Instance.HideHud();
 
-            if (result == null)
+            Device.BeginInvokeOnMainThread(() =>
             {
-                Global.Instance.AlertService.DisplayAlert(null, ThemeManager.Not_Found, "OK");
-            }
-            else if (result.responseCode == 200 && !string.IsNullOrEmpty(result.userActivate?.activeToken))
-            {
-                StorageManager.Instance.SaveActivedUser(result.userActivate);
-                await ApiManager.Instance.UpdateFirebaseToken();
-                App.CurrentApp.ShowMainPage();
-            }
-            else
-            {
-                string error = string.Format("{0} - {1}", result.responseCode, result.responseMsg);
-                Global.Instance.AlertService.DisplayAlert(null, error, "OK");
-            }
+                Global.Instance.HideHud();
+                if (result == null)
+                {
+                    Global.Instance.AlertService.DisplayAlert(null, ThemeManager.Not_Found, "OK");
+                }
+                else if (result.responseCode == 200 && !string.IsNullOrEmpty(result.userActivate?.activeToken))
+                {
+                    StorageManager.Instance.SaveActivedUser(result.userActivate);
+                    _ = ApiManager.Instance.UpdateFirebaseToken();
+                    App.CurrentApp.ShowMainPage();
+                }
+                else
+                {
+                    string error = string.Format("{0} - {1}", result.responseCode, result.responseMsg);
+                    Global.Instance.AlertService.DisplayAlert(null, error, "OK");
+                }
+            });
         }
     }
 }
