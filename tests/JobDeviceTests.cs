@@ -48,7 +48,7 @@ namespace AppTests
 
         static int Points(string screen)
         {
-            return Regex.Match(screen, "  series.*: (.*)").Groups[1].Value.Split(", ").Count(p => p.Contains('='));
+            return Regex.Match(screen, "  series: (.*)").Groups[1].Value.Split(", ").Count(p => p.Contains('='));
         }
 
         [Fact]

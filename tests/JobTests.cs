@@ -36,8 +36,7 @@ namespace AppTests
             run.Run(PhoneRun.Login);
             run.Server.Stop();
             Assert.StartsWith(LoginTitle, run.Run()[0]);
-            var storage = string.Concat(Directory.GetFiles(Path.Combine(run.Home, "Documents"), "SimpleStorage.*.json").Select(File.ReadAllText));
-            Assert.Contains("\"phone_contact_1\":\"(024) 0000 0100\"", storage);
+            Assert.Contains("\"phone_contact_1\":\"(024) 0000 0100\"", run.Storage());
         }
 
         [Fact]
@@ -137,7 +136,7 @@ namespace AppTests
         {
             using var run = new PhoneRun();
             var s = run.AfterLogin("token tok-1", "push Trống |", "push Gas sắp hết | Bình gas còn 1 kg");
-            var storage = string.Concat(Directory.GetFiles(Path.Combine(run.Home, "Documents"), "SimpleStorage.*.json").Select(File.ReadAllText));
+            var storage = run.Storage();
             var active = Regex.Match(storage, "\"active_token\":\"(\\w+)\"").Groups[1].Value;
             Assert.Equal("tok-1", run.Server.FirebaseTokenFor(active));
             Assert.DoesNotContain("notification:", s[2]);

@@ -100,6 +100,12 @@ namespace AppTests
             return parts.Where((p, i) => i % 2 == 0 && (i == 0 || parts[i - 1] != "> " + Mark)).ToList();
         }
 
+        // What the app keeps in SimpleStorage, its files as one text.
+        public string Storage()
+        {
+            return string.Concat(Directory.GetFiles(Path.Combine(Home, "Documents"), "SimpleStorage.*.json").Select(File.ReadAllText));
+        }
+
         public void Dispose()
         {
             Server.Dispose();
