@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using App.Classes.Managers;
 using App.Classes.Screens;
 using Xamarin.Forms;
@@ -21,6 +24,13 @@ namespace AppTests
         public void ScanningRegistersThePhonesDeviceThenHistoryListsItsPurchases()
         {
             app.Open(() => new RegisterCusDevicePage());
+            app.Phone.Run("network off");
+            var offline = app.Phone.Run("scan GS-1001");
+            app.Phone.Run("network on");
+            Assert.Contains("dialog:  | Hãy kiểm tra lại kết nối mạng | [OK]", offline);
+            Assert.DoesNotContain("hud:", offline);
+            app.Phone.Run("press OK");
+            app.Phone.Run("tap refresh");
             Assert.DoesNotContain("=== Đăng ký thiết bị ===", app.Phone.Run("scan GS-1001"));
             var device = StorageManager.Instance.RegisterDevice();
             Assert.Equal("GS-1001 KH001 Phạm Thị Lan", device.deviceId + " " + device.customerCode + " " + device.customer?.name);
@@ -68,7 +78,43 @@ namespace AppTests
             Assert.Equal("300000", app.Top<ShoppingManagerPage>().TotalPrice);
         }
 
-        static System.Collections.Generic.IEnumerable<Element> Views(Element e)
+        // The staff build's scan page too: once a page is closed its scan line stops after the move under way.
+        [Fact]
+        public void ScanPagesStopTheirScanLineOnceClosed()
+        {
+            foreach (var make in new Func<Page>[] { () => new RegisterCusDevicePage(), () => new UnregisterDevicePage() })
+            {
+                Page page = null;
+                app.Open(() => new EmptyPage());
+                app.Phone.Invoke(() => global::App.App.CurrentApp.MainPage.Navigation.PushAsync(page = make()));
+                app.Phone.Run("back");
+                app.Phone.Run("wait 2");
+                var moving = true;
+                app.Phone.Invoke(() => moving = Views(page).OfType<BoxView>().Any(b => b.AnimationIsRunning("LayoutTo")));
+                Assert.False(moving);
+            }
+        }
+
+        // Every dialog's task completes when the dialog is closed with Back instead of a button.
+        [Fact]
+        public async Task DialogsClosedWithBackCompleteTheirTasks()
+        {
+            var alerts = global::App.Global.Instance.AlertService;
+            var tasks = new List<Task>();
+            foreach (var show in new Func<Task>[] { () => alerts.DisplayAlert("t", "m"),
+                () => alerts.DisplayYesNoAlert("t", "m"), () => alerts.DisplayTextInputAlert("t", "m") })
+            {
+                Task task = null;
+                app.Phone.Invoke(() => task = show());
+                app.Phone.Run("back");
+                tasks.Add(task);
+            }
+            Assert.All(tasks, t => Assert.True(t.IsCompleted));
+            Assert.False(await (Task<bool>)tasks[1]);
+            Assert.Equal("m", await (Task<string>)tasks[2]);
+        }
+
+        static IEnumerable<Element> Views(Element e)
         {
             return new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Views));
         }

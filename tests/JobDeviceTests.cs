@@ -1,5 +1,8 @@
 // One test a job (design.md "The jobs" 7-13): a customer's device settings, statistics, map and info; registering.
+using System;
 using System.Linq;
+using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -15,23 +18,36 @@ namespace AppTests
                 "pick lstListView 1", "tap Đăng ký" };
         }
 
+        // The pages under settings don't poll while hidden: a later change on the server is not shown when they come back
+        // without a network, and their status shows the last update again.
         [Fact]
         public void DeviceSettings_WeightPromptsChangeTheWeightsAndThePagesBeforeIt()
         {
             using var run = new PhoneRun();
-            var s = run.AfterLogin(Settings.Concat(new[] { "tap Container2", "type dialog 15.5", "press OK", "tap Container2", "press OK",
-                "tap Container2", "type dialog abc", "press OK", "tap Container3", "type dialog 1", "press OK", "back", "back" }).ToArray());
+            Action newCylinder = () =>
+            {
+                using var http = new HttpClient();
+                var body = "{\"gas-info-update\":{\"customer_code\":\"KH001\",\"gas_bottle_weight\":14.5}}";
+                http.PostAsync(run.Server.Url + "/client-gate", new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+            };
+            var s = run.AfterLogin(Settings.Concat(new object[] { "tap Container2", "type dialog 15.5", "press OK", "tap Container2", "press OK",
+                "tap Container2", "type dialog abc", "press OK", "tap Container2", "type dialog 15,5", "press OK",
+                "tap Container3", "type dialog 1,5", "press OK", newCylinder, "wait 601", "network off", "back", "press OK", "back", "press OK" }).ToArray());
             Assert.Contains("dialog: Trọng lượng vỏ bình gas |  | [OK] [Cancel]", s[4]);
             Assert.Contains("entry Entry2: 15.5 kg\n", s[6]);
-            foreach (var i in new[] { 8, 11 })
+            foreach (var i in new[] { 8, 11, 14 })
             {
                 Assert.Contains("entry Entry2: 15.5 kg\n", s[i]);
                 Assert.DoesNotContain("dialog", s[i]);
             }
-            Assert.Contains("entry Entry3: 1 kg\n", s[14]);
-            Assert.Contains("Trọng lượng vỏ bình gas:\n15.5 kg\nTrọng lượng bộ điều áp:\n1 kg\nLượng gas còn lại:\n7.3 kg\n", s[15]);
-            Assert.StartsWith("=== Phạm Thị Lan ===", s[16]);
-            Assert.Contains("Gas còn\n7.3 kg\n", s[16]);
+            Assert.Contains("entry Entry3: 1.5 kg\n", s[17]);
+            Assert.Contains("Trọng lượng vỏ bình gas:\n15.5 kg\nTrọng lượng bộ điều áp:\n1.5 kg\nLượng gas còn lại:\n6.8 kg\n", s[21]);
+            Assert.StartsWith("=== Phạm Thị Lan ===", s[23]);
+            Assert.Contains("Gas còn\n6.8 kg\n", s[23]);
+            foreach (var i in new[] { 20, 22 })
+                Assert.Contains("dialog:  | Hãy kiểm tra lại kết nối mạng | [OK]", s[i]);
+            foreach (var i in new[] { 21, 23 })
+                Assert.DoesNotContain("Đang cập nhật", s[i]);
         }
 
         [Fact]

@@ -90,7 +90,11 @@ namespace AppTests
         [Fact]
         public void GasAtAGlance_ShowsTheReadingsAndRefreshesByItselfAfterThePollingPeriod()
         {
-            using var run = new PhoneRun(d => d["devices"][3]["last_update_time"] = "2025-01-02T03:04:05");
+            using var run = new PhoneRun(d =>
+            {
+                d["devices"][3]["last_update_time"] = "2025-01-02T03:04:05";
+                d["app_config"]["leakage_low_s"] = 4;
+            });
             Action newCylinder = () =>
             {
                 using var http = new HttpClient();
@@ -100,7 +104,7 @@ namespace AppTests
             var s = run.AfterLogin("pick CustomerListview 1", newCylinder, "wait 601", "back", "pick CustomerListview 4");
             Assert.StartsWith("=== Phạm Thị Lan ===", s[1]);
             Assert.Contains("Gas Minh An xanh 12kg\n", s[1]);
-            Assert.Contains("Gas còn\n8.8 kg\nNhiệt độ\n27.5 ⁰C\nimage: roriga_2\nNồng độ\n8%\nAn toàn\nTrạng thái:\nĐã kết nối\nCập nhật lần cuối: \n", s[1]);
+            Assert.Contains("Gas còn\n8.8 kg\nNhiệt độ\n27.5 ⁰C\nimage: roriga_1\nNồng độ\n8%\nAn toàn\nTrạng thái:\nĐã kết nối\nCập nhật lần cuối: \n", s[1]);
             Assert.Contains("Gas còn\n9.8 kg\n", s[2]);
             Assert.Contains("Trạng thái:\nChưa kết nối\nCập nhật lần cuối: \n02-01-2025 03:04:05", s[4]);
         }

@@ -34,9 +34,9 @@ namespace AppTests
         {
             var c = Config;
             int band = (icon - 1) / 4, step = (icon - 1) % 4;
-            var starts = new[] { 0f, c.leakageMid_s, c.leakageHig_s };
+            var starts = new[] { c.leakageLow_s, c.leakageMid_s, c.leakageHig_s };
             var ends = new[] { c.leakageMid_s, c.leakageHig_s, c.leakageHig_e };
-            var delta = (ends[band] - (band == 0 ? c.leakageLow_s : starts[band])) / 4;
+            var delta = (ends[band] - starts[band]) / 4;
             var edge = starts[band] + delta * step;
             Assert.Equal("roriga_" + icon, Gas(edge).GasLeakageImage());
             Assert.Equal(new[] { "An toàn", "Cảnh báo", "Nguy hiểm" }[band], Gas(edge).GasLeakageStatus());

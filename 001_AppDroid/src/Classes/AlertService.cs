@@ -16,8 +16,9 @@ namespace App.Droid.Classes
 		public Xamarin.Forms.Color ButtonTextColor { get; set; }
 
 		/// <summary>
-		/// Each dialog method returns a task that completes only when a button is pressed, so
-		/// awaiting callers stay suspended while the dialog is open.
+		/// Each dialog method returns a task that completes when a button is pressed or the dialog
+		/// is cancelled (the back key or a tap outside), so awaiting callers stay suspended only
+		/// while the dialog is open.
 		/// </summary>
 		public Task DisplayAlert(string title, string message, string option = "Ok")
 		{
@@ -31,8 +32,7 @@ namespace App.Droid.Classes
 			});
 
 			global::Android.App.Dialog dialog = builder.Create();
-			// Dismissing the dialog without a button, such as with the back key, sets no result
-			// and the task never completes.
+			dialog.CancelEvent += (senderAlert, args) => tcs.TrySetResult(true);
 			dialog.Show();
 
 			return tcs.Task;
@@ -57,6 +57,7 @@ namespace App.Droid.Classes
 			});
 
 			global::Android.App.Dialog dialog = builder.Create();
+			dialog.CancelEvent += (senderAlert, args) => taskCompletionSource.TrySetResult(false);
 			dialog.Show();
 
 			return taskCompletionSource.Task;
@@ -83,12 +84,13 @@ namespace App.Droid.Classes
 
 			builder.SetNegativeButton("Cancel", (senderAlert, args) =>
 			{
-				// Cancel returns the original text, so callers cannot tell a cancel from an
-				// unchanged confirm.
+				// Cancel, like the back key, returns the original text, so callers cannot tell a
+				// cancel from an unchanged confirm.
 				taskCompletionSource.SetResult(message);
 			});
 
 			global::Android.App.Dialog dialog = builder.Create();
+			dialog.CancelEvent += (senderAlert, args) => taskCompletionSource.TrySetResult(message);
 			dialog.Show();
 
 			return taskCompletionSource.Task;
@@ -111,6 +113,7 @@ namespace App.Droid.Classes
 			});
 
 			global::Android.App.Dialog dialog = builder.Create();
+			dialog.CancelEvent += (senderAlert, args) => taskCompletionSource.TrySetResult(false);
 			dialog.Show();
 
 			return taskCompletionSource.Task;
@@ -136,6 +139,7 @@ namespace App.Droid.Classes
 			});
 
 			global::Android.App.Dialog dialog = builder.Create();
+			dialog.CancelEvent += (senderAlert, args) => taskCompletionSource.TrySetResult(string.Empty);
 			dialog.Show();
 
 			return taskCompletionSource.Task;

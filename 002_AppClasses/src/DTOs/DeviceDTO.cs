@@ -166,18 +166,17 @@ namespace App.Classes.DTOs
             var leakageVal = gasLeakage;
             if (leakageVal < appConfig.leakageMid_s)
             {
-                // Step width here is a quarter of the low-start to mid-start span, yet steps are
-                // compared from zero, not from low start.
+                // Steps are a quarter of the low start to mid start span, counted from low start.
                 var delta = (appConfig.leakageMid_s - appConfig.leakageLow_s) / 4;
-                if(leakageVal < delta)
+                if(leakageVal < appConfig.leakageLow_s + delta)
                 {
                     return ThemeManager.Ic_Rorigas_1;
                 }
-                else if (leakageVal < delta * 2)
+                else if (leakageVal < appConfig.leakageLow_s + delta * 2)
                 {
                     return ThemeManager.Ic_Rorigas_2;
                 }
-                else if (leakageVal < delta * 3)
+                else if (leakageVal < appConfig.leakageLow_s + delta * 3)
                 {
                     return ThemeManager.Ic_Rorigas_3;
                 }

@@ -16,6 +16,8 @@ namespace App.Classes.Screens
 
         private SyncGasInfoTimer syncJobTimer;
 
+        private bool isShown;
+
         public DisplayGasInfo DisplayGasInfo { get; set; }
 
         public bool IsLoadedData { get; set; }
@@ -77,8 +79,8 @@ namespace App.Classes.Screens
                     // from it.
                     if (DisplayGasInfo != null)
                     {
-                        // Polling is paused while settings is open; it restarts when settings
-                        // saves new data or on the next OnAppearing.
+                        // Polling is paused while settings is open; it restarts on the next
+                        // OnAppearing.
                         this.StopJobSchedulerAction();
 
                         CustomerSettingsPage page = new CustomerSettingsPage(CustomerInfo, DisplayGasInfo);
@@ -102,6 +104,7 @@ namespace App.Classes.Screens
         {
             base.OnAppearing();
 
+            this.isShown = true;
             LoadDataFromApi(false);
         }
 
@@ -110,6 +113,7 @@ namespace App.Classes.Screens
             base.OnDisappearing();
 
             // Stops polling so a hidden page does not keep calling the API.
+            this.isShown = false;
             this.StopJobSchedulerAction();
         }
 
@@ -137,6 +141,12 @@ namespace App.Classes.Screens
 
         private void StartJobScheduler()
         {
+            // A load that ends while the page is hidden leaves polling stopped.
+            if (!this.isShown)
+            {
+                return;
+            }
+
             if (syncJobTimer == null)
             {
                 // The config value is read as minutes despite the variable name; e.g. 5 gives a
@@ -190,8 +200,8 @@ namespace App.Classes.Screens
 
             if (runInBackground)
             {
-                // A background refresh fails silently: with no connection or no customer, nothing
-                // reschedules the timer from this branch.
+                // A background refresh fails silently: with no connection or no customer, the
+                // screen is redrawn from the data it had, which reschedules the timer.
                 if (Global.Instance.IsConnectionAvailable() && CustomerInfo != null)
                 {
 				    // The result is applied only on the main thread because it updates bound
@@ -212,18 +222,23 @@ namespace App.Classes.Screens
                         }
                     });
                 }
+                else
+                {
+                    UpPositionForCurrentGasLine();
+                }
             }
             else 
             {
                 // On the foreground path every outcome either shows data or calls
-                // StartJobScheduler, so polling resumes after a failed or skipped load.
+                // StartJobScheduler, so polling resumes after a failed or skipped load; without a
+                // connection or a customer the screen is redrawn from the data it had.
                 if (!Global.Instance.IsConnectionAvailable())
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         Global.Instance.AlertService.DisplayAlert(null, ThemeManager.Error_No_Connection, "OK");
 
-                        StartJobScheduler();
+                        UpPositionForCurrentGasLine();
                     });
                 }
                 else if (CustomerInfo != null)
@@ -256,7 +271,7 @@ namespace App.Classes.Screens
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        this.StartJobScheduler();
+                        this.UpPositionForCurrentGasLine();
                     });
                 }
             }
@@ -297,8 +312,8 @@ namespace App.Classes.Screens
         }
 
         /// <summary>
-        /// Refreshes every displayed reading from DisplayGasInfo, shows "--" when there is none,
-        /// and always ends by (re)starting the polling timer.
+        /// Refreshes every displayed reading and the update status from DisplayGasInfo, shows "--"
+        /// and no status when there is none, and always ends by (re)starting the polling timer.
         /// </summary>
         private void UpPositionForCurrentGasLine()
         {
@@ -351,6 +366,7 @@ namespace App.Classes.Screens
             }
             else
             {
+                UpdatingStatus = null;
                 StartJobScheduler();
             }
         }

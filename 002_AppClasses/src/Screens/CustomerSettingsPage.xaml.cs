@@ -156,7 +156,8 @@ namespace App.Classes.Screens
 		}
 		/// <summary>
 		/// Edits the cylinder weight and sends it at once. Input is parsed with the invariant
-		/// culture, so "14.5" gives 14.5 whatever the device locale.
+		/// culture after a decimal comma becomes a point, so "14.5" and "14,5" give 14.5 whatever
+		/// the device locale.
 		/// </summary>
 		async void ShowPopUpChoseGasBottleWeight(){
 			var result = await Global.Instance.AlertService.DisplayTextInputAlert(ThemeManager.result_title_2.Replace(":",""),"");
@@ -166,9 +167,9 @@ namespace App.Classes.Screens
 				try {
 					// Offline input is dropped silently here, before the entry text changes.
 					if (Global.Instance.IsConnectionAvailable ()) {
-						float value = float.Parse (result, CultureInfo.InvariantCulture.NumberFormat);
-						this.Entry2.Text = value + " kg";
+						float value = float.Parse (result.Replace (',', '.'), CultureInfo.InvariantCulture.NumberFormat);
 						this.GasInfoUpdate.GasBottleWeight = value;
+						this.Entry2.Text = value + " kg";
 						this.UpdateGasInfo ();
 					}
 				} catch {	}
@@ -183,9 +184,9 @@ namespace App.Classes.Screens
 			if (!string.IsNullOrEmpty (result)) {
 				try {
 					if (Global.Instance.IsConnectionAvailable ()) {
-						float value = float.Parse (result, CultureInfo.InvariantCulture.NumberFormat);
-						this.Entry3.Text = value + " kg";
+						float value = float.Parse (result.Replace (',', '.'), CultureInfo.InvariantCulture.NumberFormat);
 						this.GasInfoUpdate.RegulatorWeight = value;
+						this.Entry3.Text = value + " kg";
 						this.UpdateGasInfo ();
 					}
 				} catch {	}

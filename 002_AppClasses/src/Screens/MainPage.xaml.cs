@@ -163,6 +163,7 @@ namespace App.Classes.Screens
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            isShown = true;
             LoadDataFromApi();
         }
         
@@ -171,10 +172,12 @@ namespace App.Classes.Screens
             base.OnDisappearing();
             // Polling stops while the page is hidden. OnAppearing reloads, and the timer restarts
             // after that load updates the screen.
+            isShown = false;
             StopJobSchedulerAction();
         }
 
         SyncGasInfoTimer syncJobTimer;
+        bool isShown;
 
 
         void StartJobScheduler()
@@ -182,7 +185,12 @@ namespace App.Classes.Screens
             // The timer is built only once, and only when the configured period is above zero; the
             // period is read only then. While it stays null, each call reads the config again, so
             // a period of zero or less means no polling. Later calls stop and restart it, so the
-            // next tick is a full period after the latest refresh.
+            // next tick is a full period after the latest refresh. A load that ends while the page
+            // is hidden leaves polling stopped.
+            if (!isShown)
+            {
+                return;
+            }
             if (syncJobTimer == null)
             {
                 var period = StorageManager.Instance.AppConfig().poolingPeriod_m;
@@ -218,8 +226,8 @@ namespace App.Classes.Screens
             UpdatingStatus = ThemeManager.updating;
 
 
-            // Timer ticks take this path: no hud and no alert, and nothing happens when offline or
-            // when no customer is set.
+            // Timer ticks take this path: no hud and no alert; when offline or when no customer is
+            // set, the screen is redrawn from the data it had.
             if (runInBackground)
             {
 				if (Global.Instance.IsConnectionAvailable() && CustomerInfo != null)
@@ -236,15 +244,19 @@ namespace App.Classes.Screens
 						}
 					});
 				}
+				else
+				{
+					UpPositionForCurrentGasLine();
+				}
             }
 
 			else if(!Global.Instance.IsConnectionAvailable())
 			{
 				Device.BeginInvokeOnMainThread(() => {
 					Global.Instance.AlertService.DisplayAlert(null, ThemeManager.Error_No_Connection, "OK");
-                    // With no connection the timer is started here directly, so polling still
-                    // retries later.
-                    StartJobScheduler();
+                    // With no connection the screen is redrawn from the data it had, which starts
+                    // the timer, so polling still retries later.
+                    UpPositionForCurrentGasLine();
                 });
 			}
             else if (CustomerInfo != null)
@@ -263,6 +275,10 @@ namespace App.Classes.Screens
 						UpPositionForCurrentGasLine();
 					}
                 });
+            }
+            else
+            {
+                UpPositionForCurrentGasLine();
             }
         }
         #endregion
@@ -332,6 +348,7 @@ namespace App.Classes.Screens
             { 
                 this.ConnectionStatus.Text = ThemeManager.status_disconnected;
                 this.ConnectionStatus.TextColor = ThemeManager.Red;
+                this.UpdatingStatus = null;
             }
 
 

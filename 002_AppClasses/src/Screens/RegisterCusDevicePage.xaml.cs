@@ -62,7 +62,7 @@ namespace App.Classes.Screens
         {
             base.OnAppearing();
             // Scanning resumes every time the page is shown, because leaving it turns analysis
-            // off.
+            // and the camera off.
             if (zxingView != null)
             {
                 zxingView.IsAnalyzing = true;
@@ -74,9 +74,10 @@ namespace App.Classes.Screens
         {
             if (zxingView != null)
             {
-                // Analysis stops while the page is hidden so a code seen off screen cannot trigger
-                // registration; the camera flag is left as is.
+                // Analysis and the camera stop while the page is hidden so a code seen off screen
+                // cannot trigger registration and the camera is released.
                 zxingView.IsAnalyzing = false;
+                zxingView.IsScanning = false;
             }
             base.OnDisappearing();
         }
@@ -192,8 +193,8 @@ namespace App.Classes.Screens
         }
 
         /// <summary>
-        /// Runs for the life of the page: the line moves between top and bottom of the container,
-        /// 1500 ms each way.
+        /// Runs while the page has a parent: the line moves between top and bottom of the
+        /// container, 1500 ms each way, and stops once the page is removed.
         /// </summary>
         void BackgroundAsynAnimation()
         {
@@ -203,7 +204,7 @@ namespace App.Classes.Screens
                 Device.BeginInvokeOnMainThread(async () =>
                 {
 
-                    while (true)
+                    while (Parent != null)
                     {
                         toggle = !toggle;
                         // Bottom position is the container height less the line height and a 6
@@ -228,11 +229,12 @@ namespace App.Classes.Screens
             string deviceName = Global.Instance.DeviceName;
 
             Global.Instance.ShowHud("");
-            // Without a connection it returns early with the progress indicator still shown.
+            // Without a connection it hides the progress indicator and returns early.
             if (!Global.Instance.IsConnectionAvailable())
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
+                    Global.Instance.HideHud();
                     Global.Instance.AlertService.DisplayAlert(null, ThemeManager.Error_No_Connection, "OK");
                 });
                 return;

@@ -245,9 +245,13 @@ namespace App.Classes.Screens
                 return;
             }
 
-            // Replies may come back out of order, so a slower reply for an older keyword can
-            // overwrite newer suggestions.
+            // Replies may come back out of order, so a reply for a keyword that is no longer in
+            // the box is dropped.
             var places = await LocationManager.Instance.SearchPlaceInfo(keyword);
+            if (keyword != SearchBar.Text)
+            {
+                return;
+            }
             if (places != null && places.Count > 0)
             {
                 UpdateSuggestionAndShow(true, places);

@@ -82,8 +82,9 @@ namespace App.Classes.Screens
         {
             if (zxingView != null)
             {
-                // Only analysis stops here; IsScanning stays true.
+                // Analysis and the camera stop while the page is hidden.
                 this.zxingView.IsAnalyzing = false;
+                this.zxingView.IsScanning = false;
             }
             base.OnDisappearing();
 
@@ -221,9 +222,9 @@ namespace App.Classes.Screens
 
                 Device.BeginInvokeOnMainThread(async () =>
                     {
-                        // Runs for the page's lifetime, each LayoutTo awaiting 1500 ms, so it
-                        // yields the main thread between moves.
-                        while (true)
+                        // Runs while the page has a parent, each LayoutTo awaiting 1500 ms, so it
+                        // yields the main thread between moves and stops once the page is removed.
+                        while (Parent != null)
                         {
                             toggle = !toggle;
 
