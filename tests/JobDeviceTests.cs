@@ -1,8 +1,5 @@
 // One test a job (design.md "The jobs" 7-13): a customer's device settings, statistics, map and info; registering.
-using System;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -24,15 +21,9 @@ namespace AppTests
         public void DeviceSettings_WeightPromptsChangeTheWeightsAndThePagesBeforeIt()
         {
             using var run = new PhoneRun();
-            Action newCylinder = () =>
-            {
-                using var http = new HttpClient();
-                var body = "{\"gas-info-update\":{\"customer_code\":\"KH001\",\"gas_bottle_weight\":14.5}}";
-                http.PostAsync(run.Server.Url + "/client-gate", new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
-            };
             var s = run.AfterLogin(Settings.Concat(new object[] { "tap Container2", "type dialog 15.5", "press OK", "tap Container2", "press OK",
                 "tap Container2", "type dialog abc", "press OK", "tap Container2", "type dialog 15,5", "press OK",
-                "tap Container3", "type dialog 1,5", "press OK", newCylinder, "wait 601", "network off", "back", "press OK", "back", "press OK" }).ToArray());
+                "tap Container3", "type dialog 1,5", "press OK", run.NewCylinder("KH001", 14.5), "wait 601", "network off", "back", "press OK", "back", "press OK" }).ToArray());
             Assert.Contains("dialog: Trọng lượng vỏ bình gas |  | [OK] [Cancel]", s[4]);
             Assert.Contains("entry Entry2: 15.5 kg\n", s[6]);
             foreach (var i in new[] { 8, 11, 14 })

@@ -2,8 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -95,13 +93,7 @@ namespace AppTests
                 d["devices"][3]["last_update_time"] = "2025-01-02T03:04:05";
                 d["app_config"]["leakage_low_s"] = 4;
             });
-            Action newCylinder = () =>
-            {
-                using var http = new HttpClient();
-                var body = "{\"gas-info-update\":{\"customer_code\":\"KH001\",\"gas_bottle_weight\":13.5}}";
-                http.PostAsync(run.Server.Url + "/client-gate", new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
-            };
-            var s = run.AfterLogin("pick CustomerListview 1", newCylinder, "wait 601", "back", "pick CustomerListview 4");
+            var s = run.AfterLogin("pick CustomerListview 1", run.NewCylinder("KH001", 13.5), "wait 601", "back", "pick CustomerListview 4");
             Assert.StartsWith("=== Phạm Thị Lan ===", s[1]);
             Assert.Contains("Gas Minh An xanh 12kg\n", s[1]);
             Assert.Contains("Gas còn\n8.8 kg\nNhiệt độ\n27.5 ⁰C\nimage: roriga_1\nNồng độ\n8%\nAn toàn\nTrạng thái:\nĐã kết nối\nCập nhật lần cuối: \n", s[1]);

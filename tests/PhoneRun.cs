@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -98,6 +99,17 @@ namespace AppTests
                 throw new Exception("the phone reported a fault:\n" + output + "\n--- stderr:\n" + errors);
             var parts = Regex.Split(output.ToString(), "^(> .*)\n", RegexOptions.Multiline);
             return parts.Where((p, i) => i % 2 == 0 && (i == 0 || parts[i - 1] != "> " + Mark)).ToList();
+        }
+
+        // A step that gives the customer a new cylinder on the server, as the supplier's other systems would.
+        public Action NewCylinder(string customerCode, double bottleWeight)
+        {
+            return () =>
+            {
+                using var http = new HttpClient();
+                var body = new JObject { ["gas-info-update"] = new JObject { ["customer_code"] = customerCode, ["gas_bottle_weight"] = bottleWeight } };
+                http.PostAsync(Server.Url + "/client-gate", new StringContent(body.ToString(), Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+            };
         }
 
         // What the app keeps in SimpleStorage, its files as one text.
