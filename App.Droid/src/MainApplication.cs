@@ -15,8 +15,8 @@ namespace App.Droid
 		/// Xamarin calls this when it wraps the Java-side application object; without it the
 		/// runtime cannot construct the class.
 		/// </summary>
-		public MainApplication(IntPtr handle, JniHandleOwnership transer)
-					: base(handle, transer)
+		public MainApplication(IntPtr handle, JniHandleOwnership transfer)
+					: base(handle, transfer)
 		{
 		}
 

@@ -13,11 +13,8 @@ namespace App.Classes.DTOs
 
         [JsonProperty("lat")]
         public double Latitude { get; set; }
-        /// <summary>
-        /// The property keeps its spelling; the JSON key is "lng".
-        /// </summary>
         [JsonProperty("lng")]
-        public double Longtitude { get; set; }
+        public double Longitude { get; set; }
     }
 
     public class GeometryDTO

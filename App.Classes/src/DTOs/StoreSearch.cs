@@ -6,9 +6,9 @@ namespace App.Classes.DTOs
     {
         public StoreSearch() { }
 
-        public StoreSearch(double longtitude, double latitude)
+        public StoreSearch(double longitude, double latitude)
         {
-            this.StoreSearchDTO = new StoreSearchDTO(longtitude, latitude);
+            this.StoreSearchDTO = new StoreSearchDTO(longitude, latitude);
         }
 
         [JsonProperty("store-search")]

@@ -16,9 +16,9 @@ namespace App.Classes.DTOs
         /// <summary>
         /// Argument order is longitude then latitude, unlike LocationDTO's lat and lng.
         /// </summary>
-        public StoreSearchDTO(double longtitude, double latitude)
+        public StoreSearchDTO(double longitude, double latitude)
         {
-            this.Longitude = longtitude;
+            this.Longitude = longitude;
             this.Latitude = latitude;
         }
 

@@ -326,12 +326,12 @@ namespace App.Classes.Managers
             return result?.CustomerLastUsed;
         }
 
-        public async Task<List<Store>> SearchStore(double longtitude, double latitude)
+        public async Task<List<Store>> SearchStore(double longitude, double latitude)
         {
             var result = default(List<Store>);
 
             StringContent content = new StringContent(
-                ConversionHelper.SerializeToJson(new StoreSearch(longtitude, latitude)), Encoding.UTF8, "application/json");
+                ConversionHelper.SerializeToJson(new StoreSearch(longitude, latitude)), Encoding.UTF8, "application/json");
 
             try
             {
@@ -344,7 +344,7 @@ namespace App.Classes.Managers
 
                     if (result != null)
                     {
-                        result = await DistanceManager.Instance.CalculateDistance(latitude, longtitude, result);
+                        result = await DistanceManager.Instance.CalculateDistance(latitude, longitude, result);
                     }
                 }
             }
@@ -378,7 +378,7 @@ namespace App.Classes.Managers
 
         public async Task<FirebaseTokenDTO> UpdateFirebaseToken(string token = null)
         {
-            var reuslt = default(FirebaseTokenDTO);
+            var result = default(FirebaseTokenDTO);
 
             if (token != null)
             {
@@ -391,7 +391,7 @@ namespace App.Classes.Managers
 
             if (token == null)
             {
-                return reuslt;
+                return result;
             }
 
             FirebaseTokenDTO dtoData = null;
@@ -403,7 +403,7 @@ namespace App.Classes.Managers
 
                 if (string.IsNullOrEmpty(phoneId) || string.IsNullOrEmpty(deviceId))
                 {
-                    return reuslt;
+                    return result;
                 }
 
                 dtoData = new FirebaseTokenDTO(token, phoneId, deviceId);
@@ -415,7 +415,7 @@ namespace App.Classes.Managers
 
                 if (phoneId == null || activeToken == null)
                 {
-                    return reuslt;
+                    return result;
                 }
 
                 dtoData = new FirebaseTokenDTO(token, phoneId, null);
@@ -428,11 +428,11 @@ namespace App.Classes.Managers
             try
             {
                 var response = await _client.PostAsync(APIUrl, content);
-                reuslt = await ProcessResponse<FirebaseTokenDTO>(response);
+                result = await ProcessResponse<FirebaseTokenDTO>(response);
             }
             catch (Exception) { }
 
-            return reuslt;
+            return result;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace App.Classes.Managers
 		/// the destination order must match the list order. The same list is returned, updated in
 		/// place.
 		/// </summary>
-		public async Task<List<Store>> CalculateDistance(double originLatitude, double originLongtitude, List<Store> stores)
+		public async Task<List<Store>> CalculateDistance(double originLatitude, double originLongitude, List<Store> stores)
 		{
 			string desLocations = "";
 			for (var i = 0; i < stores.Count; i++)
@@ -46,7 +46,7 @@ namespace App.Classes.Managers
 				desLocations += string.Format(CultureInfo.InvariantCulture, "{0},{1}|", s.Latitude, s.Longitude);
 			}
 
-			string url = string.Format(CultureInfo.InvariantCulture, "{0}?units=metric&origins={1},{2}&destinations={3}&key={4}", APIUrl, originLatitude, originLongtitude, desLocations, APIKey);
+			string url = string.Format(CultureInfo.InvariantCulture, "{0}?units=metric&origins={1},{2}&destinations={3}&key={4}", APIUrl, originLatitude, originLongitude, desLocations, APIKey);
 
 			try
 			{

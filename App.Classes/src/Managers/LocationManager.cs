@@ -92,7 +92,7 @@ namespace App.Classes.Managers
 			return results;
 		}
 
-		public async Task<String> CalculateDistance(double originLongtitude, double originLatitude, double desLongtitude, double desLatitude)
+		public async Task<String> CalculateDistance(double originLongitude, double originLatitude, double desLongitude, double desLatitude)
 		{
 			return null;
 		}

@@ -48,21 +48,21 @@ namespace App.Classes.Screens
                     Global.Instance.HideHud();
                     // Position
                     
-                    double lattitude = 0;
-                    double longtitude = 0;
+                    double latitude = 0;
+                    double longitude = 0;
                     // A null geocoding result still gets a pin, placed at the fixed fallback
                     // coordinates below.
                     if (result != null)
                     {
-                        lattitude = result.Latitude;
-                        longtitude = result.Longtitude;
+                        latitude = result.Latitude;
+                        longitude = result.Longitude;
                     }
                     else
                     {
-                        lattitude = 21.027266;
-                        longtitude = 105.855453;
+                        latitude = 21.027266;
+                        longitude = 105.855453;
                     }
-                    var position = new Position(lattitude, longtitude);
+                    var position = new Position(latitude, longitude);
                     
                     // Pin Map
                     Pin pin = new Pin

@@ -232,12 +232,12 @@ namespace App.Classes.Screens
             {
 				if (Global.Instance.IsConnectionAvailable() && CustomerInfo != null)
 				{
-                    var diplayGasInfo = await DisplayGasInfo.LoadData(CustomerInfo.code, CustomerInfo.deviceId);
+                    var displayGasInfo = await DisplayGasInfo.LoadData(CustomerInfo.code, CustomerInfo.deviceId);
 					// The labels and bound flags are updated on the main thread.
 					Device.BeginInvokeOnMainThread(() => {
-						if (diplayGasInfo != null)
+						if (displayGasInfo != null)
 						{
-							this.DisplayGasInfo = diplayGasInfo;
+							this.DisplayGasInfo = displayGasInfo;
 							IsLoadedData = true;
 							OnPropertyChanged("IsLoadedData");
 							UpPositionForCurrentGasLine();
@@ -263,13 +263,13 @@ namespace App.Classes.Screens
             {
                 Global.Instance.ShowHud();
 
-                var diplayGasInfo = await DisplayGasInfo.LoadData(CustomerInfo.code, CustomerInfo.deviceId);
+                var displayGasInfo = await DisplayGasInfo.LoadData(CustomerInfo.code, CustomerInfo.deviceId);
                 Device.BeginInvokeOnMainThread(() => {
 					// The hud is hidden whether or not data came back.
 					Global.Instance.HideHud();
-                    if (diplayGasInfo != null)
+                    if (displayGasInfo != null)
 					{
-						this.DisplayGasInfo = diplayGasInfo;
+						this.DisplayGasInfo = displayGasInfo;
                         IsLoadedData = true;
 						OnPropertyChanged("IsLoadedData");
 						UpPositionForCurrentGasLine();

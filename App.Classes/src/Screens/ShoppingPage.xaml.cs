@@ -8,7 +8,7 @@ namespace App.Classes.Screens
 {
     public partial class ShoppingPage : ContentPage
     {
-        List<ShoppingModel> shopingModelList;
+        List<ShoppingModel> shoppingModelList;
         /// <summary>
         /// Total of all taps on plus icons across products; it drives the checkout button label and
         /// its first appearance.
@@ -33,16 +33,16 @@ namespace App.Classes.Screens
 
         void AddDynamicGridLayout()
         {
-            shopingModelList = new List<ShoppingModel>();
-            shopingModelList.Add(new ShoppingModel("CPS Gas Vàng 12kg", "990 đại lý đang bán"));
-            shopingModelList.Add(new ShoppingModel("CPS Gas Vàng 15kg", "990 đại lý đang bán"));
-            shopingModelList.Add(new ShoppingModel("CPS Gas Vàng 30kg", "990 đại lý đang bán"));
-            shopingModelList.Add(new ShoppingModel("CPS Gas Vàng 45kg", "990 đại lý đang bán"));
-            shopingModelList.Add(new ShoppingModel("Miss Đỏ 12kg", "990 đại lý đang bán"));
-            shopingModelList.Add(new ShoppingModel("TTAGAS Đỏ 12kg", "990 đại lý đang bán"));
-            shopingModelList.Add(new ShoppingModel("TTAGAS Vàng Bọc Nhựa", "990 đại lý đang bán"));
+            shoppingModelList = new List<ShoppingModel>();
+            shoppingModelList.Add(new ShoppingModel("CPS Gas Vàng 12kg", "990 đại lý đang bán"));
+            shoppingModelList.Add(new ShoppingModel("CPS Gas Vàng 15kg", "990 đại lý đang bán"));
+            shoppingModelList.Add(new ShoppingModel("CPS Gas Vàng 30kg", "990 đại lý đang bán"));
+            shoppingModelList.Add(new ShoppingModel("CPS Gas Vàng 45kg", "990 đại lý đang bán"));
+            shoppingModelList.Add(new ShoppingModel("Miss Đỏ 12kg", "990 đại lý đang bán"));
+            shoppingModelList.Add(new ShoppingModel("TTAGAS Đỏ 12kg", "990 đại lý đang bán"));
+            shoppingModelList.Add(new ShoppingModel("TTAGAS Vàng Bọc Nhựa", "990 đại lý đang bán"));
 
-            var numberOfmodel = shopingModelList.Count;
+            var numberOfmodel = shoppingModelList.Count;
             // Two cards per row, rounded up: 7 products give 3 + 1 = 4 rows, the last with one
             // card.
             int row = numberOfmodel / 2 + numberOfmodel % 2;
@@ -62,7 +62,7 @@ namespace App.Classes.Screens
                     {
                         break;
                     }
-                    var shopping = shopingModelList[currentModel];
+                    var shopping = shoppingModelList[currentModel];
                     var cardView = CreateCardView(shopping);
                     GridContainer.Children.Add(cardView, j, i); // "cardView" là đối tượng của view cần thêm vào grid;
                                                                 //"j, i" là location của đối tượng. Ví dụ đối tượng 1 A[]: 0,0
@@ -94,7 +94,7 @@ namespace App.Classes.Screens
             icStore.HeightRequest = 40;
             icStore.WidthRequest = 40;
 
-            var seperator = new BoxView
+            var separator = new BoxView
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 HeightRequest = 1,
@@ -137,7 +137,7 @@ namespace App.Classes.Screens
             var cardView = new StackLayout
             {
                 Orientation = StackOrientation.Vertical,
-                Children = { shoppingPhoto, nameLabel, seperator, productOptionLayout }
+                Children = { shoppingPhoto, nameLabel, separator, productOptionLayout }
             };
 
             var cardFrame = new Frame

@@ -75,7 +75,7 @@ namespace App.Classes.Screens
             Global.Instance.ShowHud("");
             // Fixed two-second wait while the hud is shown, before any lookup starts.
             await Task.Delay(2000);
-            double latitude = 0; double longtitude = 0;
+            double latitude = 0; double longitude = 0;
             bool userLocationEnabled = false;
             bool hasDeviceLocation = false;
             var device = StorageManager.Instance.RegisterDevice();
@@ -88,7 +88,7 @@ namespace App.Classes.Screens
                         LocationDTO location = await LocationManager.Instance.GetPlaceInfo(device.customer.address);
                         if (location != null)
                         {
-                            latitude = location.Latitude; longtitude = location.Longtitude; userLocationEnabled = true;
+                            latitude = location.Latitude; longitude = location.Longitude; userLocationEnabled = true;
                             hasDeviceLocation = true;
                         }
                     }    
@@ -99,7 +99,7 @@ namespace App.Classes.Screens
                 var mLocation = await LocationManager.Instance.GetCurrentPosition();
                 if (mLocation != null)
                 {
-                    latitude = mLocation.Latitude; longtitude = mLocation.Longitude; userLocationEnabled = true;
+                    latitude = mLocation.Latitude; longitude = mLocation.Longitude; userLocationEnabled = true;
                 }
                 else
                 {
@@ -108,16 +108,16 @@ namespace App.Classes.Screens
             }
             // With all set, only the final zoom changes (6 km radius instead of 3); the store
             // search is the same.
-            FindNearLocation(longtitude, latitude, userLocationEnabled, all);
+            FindNearLocation(longitude, latitude, userLocationEnabled, all);
         }
         /// <summary>
         /// Runs off the UI thread until the search returns, then rebuilds circles and pins on the
         /// main thread. Parameter order is longitude first, unlike Position.
         /// </summary>
-        async void FindNearLocation(double longtitude, double latitude, bool ShowUserLocation = true, bool all = false)
+        async void FindNearLocation(double longitude, double latitude, bool ShowUserLocation = true, bool all = false)
         {
-            var nearestPosition = new Position(latitude, longtitude);
-            List<Store> stores = await ApiManager.Instance.SearchStore(longtitude, latitude);
+            var nearestPosition = new Position(latitude, longitude);
+            List<Store> stores = await ApiManager.Instance.SearchStore(longitude, latitude);
             Device.BeginInvokeOnMainThread(() =>
             {
                 Global.Instance.HideHud();
@@ -125,7 +125,7 @@ namespace App.Classes.Screens
                 map.Circles.Clear();
                 map.Pins.Clear();
                 map.MyLocationEnabled = ShowUserLocation;
-                nearestPosition = new Position(latitude, longtitude);
+                nearestPosition = new Position(latitude, longitude);
 
                 // Without a user position the coordinates carry nothing meaningful, so the first
                 // store becomes the centre of the circle and the view.
@@ -155,7 +155,7 @@ namespace App.Classes.Screens
                 {
                     // Only the first store in the returned order gets a red marker; every later
                     // one is orange.
-                    bool isFist = true;
+                    bool isFirst = true;
                     foreach (var store in stores)
                     {
                         string Name = "";
@@ -174,10 +174,10 @@ namespace App.Classes.Screens
                             Position = position,
                             Label = Name + (string.IsNullOrEmpty(store.PhoneNumber) ? "" : (" - SĐT: " + store.PhoneNumber)),
                             Address = store.Address,
-                            Icon = Xamarin.Forms.GoogleMaps.BitmapDescriptorFactory.DefaultMarker(isFist ? Color.Red : Color.Orange),
+                            Icon = Xamarin.Forms.GoogleMaps.BitmapDescriptorFactory.DefaultMarker(isFirst ? Color.Red : Color.Orange),
                             Tag = store
                         };
-                        isFist = false;
+                        isFirst = false;
                         pin.Clicked += OnMapPinClicked;
                         map.Pins.Add(pin);
                     }
@@ -269,7 +269,7 @@ namespace App.Classes.Screens
                 return;
             }
             PlaceDTO selectedPlace = (e.SelectedItem as AddressCellViewModel).Place;
-            FindNearLocation(selectedPlace.Geometry.Location.Longtitude, selectedPlace.Geometry.Location.Latitude,true, false);
+            FindNearLocation(selectedPlace.Geometry.Location.Longitude, selectedPlace.Geometry.Location.Latitude,true, false);
             // The handler is detached while the chosen address is written, so filling the box does
             // not start a new search and reopen the list.
             SearchBar.TextChanged -= SearchBar_TextChanged;

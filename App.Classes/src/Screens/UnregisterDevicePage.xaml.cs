@@ -290,9 +290,9 @@ namespace App.Classes.Screens
                         else
                         {
                             // Non-200 replies show as "code - message", e.g. "404 - Not found".
-                            string showEror = string.Format("{0} - {1}", checkedDevice.responseCode, checkedDevice.responseMsg);
+                            string error = string.Format("{0} - {1}", checkedDevice.responseCode, checkedDevice.responseMsg);
 
-                            Global.Instance.AlertService.DisplayAlert(null, showEror, "OK");
+                            Global.Instance.AlertService.DisplayAlert(null, error, "OK");
                         }
                     }
                     else
