@@ -202,9 +202,9 @@ namespace App.Classes
         /// The three leakage levels run from lowest to highest. Keep this order if they are indexed
         /// by level.
         /// </summary>
-        public static string leakage_safe_1 = "An toàn";
-        public static string leakage_safe_2 = "Cảnh báo";
-        public static string leakage_safe_3 = "Nguy hiểm";
+        public static string leakage_safe = "An toàn";
+        public static string leakage_warning = "Cảnh báo";
+        public static string leakage_danger = "Nguy hiểm";
 
         public static string contact_info_1 = "Quý khách hàng cần hỗ trợ xin liên hệ:";
         public static string contact_info_2 = "Hotline:";

@@ -146,15 +146,15 @@ namespace App.Classes.DTOs
             var leakageVal = gasLeakage;
             if (leakageVal < appConfig.leakageMid_s)
             {
-                return ThemeManager.leakage_safe_1;
+                return ThemeManager.leakage_safe;
             }
             else if (leakageVal < appConfig.leakageHig_s)
             {
-                return ThemeManager.leakage_safe_2;
+                return ThemeManager.leakage_warning;
             }
             else
             {
-                return ThemeManager.leakage_safe_3;
+                return ThemeManager.leakage_danger;
             }
         }
         /// <summary>

@@ -7,9 +7,9 @@ namespace App.Classes.DTOs
     /// <summary>
     /// Purchase history sync payload: the customer code goes out and the history list comes back.
     /// </summary>
-    public class CustomerHistoryAsycDTO
+    public class CustomerHistorySyncDTO
     {
-        public CustomerHistoryAsycDTO()
+        public CustomerHistorySyncDTO()
         {
         }
 
@@ -30,12 +30,12 @@ namespace App.Classes.DTOs
 
         public CustomerHistoryDTO(string customerCode)
         {
-            customerHistoryAsycDTO = new CustomerHistoryAsycDTO();
-            this.customerHistoryAsycDTO.customerCode = customerCode;
+            customerHistorySyncDTO = new CustomerHistorySyncDTO();
+            this.customerHistorySyncDTO.customerCode = customerCode;
         }
 
         [JsonProperty("customer-history-sync")]
-        public CustomerHistoryAsycDTO customerHistoryAsycDTO { get; set; }
+        public CustomerHistorySyncDTO customerHistorySyncDTO { get; set; }
     }
 
     public class HistoryDTO

@@ -7,7 +7,7 @@ namespace App.Classes.Kit
     {
         T Get<T> (string group, string key, T defaultValue);
 
-        void Put<T> (string group, string key, T defaultValue);
+        void Put<T> (string group, string key, T value);
 
         void Delete (string group, string key);
     }

@@ -136,7 +136,7 @@ namespace App.Classes.Managers
             return isActived;
         }
 
-        public async Task<CustomerSearchDTO> SearchUser(string phoneNumber)
+        public async Task<CustomerSearchDTO> SearchCustomer(string phoneNumber)
         {
             var searchResult = default(CustomerSearchDTO);
 
@@ -256,12 +256,12 @@ namespace App.Classes.Managers
             return result;
         }
 
-        public async Task<CustomerHistoryDTO> GetListPurchaseHistory(string userCode)
+        public async Task<CustomerHistoryDTO> GetListPurchaseHistory(string customerCode)
         {
             var result = default(CustomerHistoryDTO);
 
             StringContent content = new StringContent(
-                ConversionHelper.SerializeToJson(new CustomerHistoryDTO(userCode)), Encoding.UTF8, "application/json");
+                ConversionHelper.SerializeToJson(new CustomerHistoryDTO(customerCode)), Encoding.UTF8, "application/json");
 
             try
             {

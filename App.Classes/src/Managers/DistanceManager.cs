@@ -37,16 +37,16 @@ namespace App.Classes.Managers
 		/// </summary>
 		public async Task<List<Store>> CalculateDistance(double originLatitude, double originLongitude, List<Store> stores)
 		{
-			string desLocations = "";
+			string destinations = "";
 			for (var i = 0; i < stores.Count; i++)
 			{
-				var s = stores[i];
+				var store = stores[i];
 				// InvariantCulture keeps '.' as the decimal separator whatever the device culture,
 				// since a comma would split a coordinate pair.
-				desLocations += string.Format(CultureInfo.InvariantCulture, "{0},{1}|", s.Latitude, s.Longitude);
+				destinations += string.Format(CultureInfo.InvariantCulture, "{0},{1}|", store.Latitude, store.Longitude);
 			}
 
-			string url = string.Format(CultureInfo.InvariantCulture, "{0}?units=metric&origins={1},{2}&destinations={3}&key={4}", APIUrl, originLatitude, originLongitude, desLocations, APIKey);
+			string url = string.Format(CultureInfo.InvariantCulture, "{0}?units=metric&origins={1},{2}&destinations={3}&key={4}", APIUrl, originLatitude, originLongitude, destinations, APIKey);
 
 			try
 			{
@@ -56,25 +56,25 @@ namespace App.Classes.Managers
 
 				if (result != null && result.Rows != null && result.Rows.Count > 0)
 				{
-					var map = result.Rows.FirstOrDefault();
-					if (map != null)
+					var row = result.Rows.FirstOrDefault();
+					if (row != null)
 					{
-						if (map.elements?.Count > 0)
+						if (row.elements?.Count > 0)
 						{
-							for (int i = 0; i < map.elements.Count; i++)
+							for (int i = 0; i < row.elements.Count; i++)
 							{
 								// Skips any extra elements beyond the number of stores.
 								if (i < stores.Count)
 								{
 									var store = stores[i];
 
-									var e = map.elements[i];
+									var element = row.elements[i];
 
 									// The value is in metres. It becomes 0, with null text, when
 									// an element has no distance.
-									store.Distance = e.Distance?.value ?? 0;
+									store.Distance = element.Distance?.value ?? 0;
 
-									store.DistanceValue = e.Distance?.text;
+									store.DistanceValue = element.Distance?.text;
 								}
 							}
 						}

@@ -87,10 +87,10 @@ namespace App.Classes.Screens
             });
         }
        /// <summary>
-       /// RunInBackground suppresses the progress indicator and the offline alert, for reloads the
+       /// runInBackground suppresses the progress indicator and the offline alert, for reloads the
        /// user did not request.
        /// </summary>
-       public async void InitDataAsync( bool RunInBackground = false)
+       public async void InitDataAsync( bool runInBackground = false)
        {
             var userActive = StorageManager.Instance.ActivedUser();
 
@@ -98,7 +98,7 @@ namespace App.Classes.Screens
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    if (!RunInBackground)
+                    if (!runInBackground)
                     {
                         Global.Instance.AlertService.DisplayAlert(null, ThemeManager.Error_No_Connection, "OK");
                     }
@@ -109,14 +109,14 @@ namespace App.Classes.Screens
             // Without a stored token and user code nothing is loaded and no message is shown.
             if (userActive != null && userActive.activeToken != null && userActive.userCode != null)
             {
-                if (!RunInBackground)
+                if (!runInBackground)
                 {
                     Global.Instance.ShowHud("");
                 }
                 var result = await ApiManager.Instance.GetListCustomer(userActive.activeToken, userActive.userCode);
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    if (!RunInBackground)
+                    if (!runInBackground)
                     {
                         Global.Instance.HideHud();
                     }
@@ -170,7 +170,7 @@ namespace App.Classes.Screens
             }
         }
 
-        public void SortColection<T>(ObservableCollection<T> collection, Comparison<T> comparison)
+        public void SortCollection<T>(ObservableCollection<T> collection, Comparison<T> comparison)
         {
             var sortableList = new List<T>(collection);
             sortableList.Sort(comparison);

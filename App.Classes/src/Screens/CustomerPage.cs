@@ -93,7 +93,7 @@ namespace App.Classes.Screens
 
             if (DisplayGasInfo != null)
             {
-                UpPositionForCurrentGasLine();
+                ShowGasInfo();
 
                 IsLoadedData = true;
                 OnPropertyChanged("IsLoadedData");
@@ -130,7 +130,7 @@ namespace App.Classes.Screens
                     IsLoadedData = true;
                     OnPropertyChanged("IsLoadedData");
 
-                    UpPositionForCurrentGasLine();
+                    ShowGasInfo();
                     StartJobScheduler();
 
                     // Forwards the saved data to whoever subscribed to this page.
@@ -149,14 +149,14 @@ namespace App.Classes.Screens
 
             if (syncJobTimer == null)
             {
-                // The config value is read as minutes despite the variable name; e.g. 5 gives a
+                // The config value is in minutes; e.g. 5 gives a
                 // 5-minute period. Zero or negative disables polling entirely.
-                float poolingPeriodSeconds = StorageManager.Instance.AppConfig().poolingPeriod_m;
+                float pollingPeriodMinutes = StorageManager.Instance.AppConfig().poolingPeriod_m;
 
-                if (poolingPeriodSeconds > 0)
+                if (pollingPeriodMinutes > 0)
                 {
                     this.syncJobTimer = new SyncGasInfoTimer(
-                        TimeSpan.FromMinutes(poolingPeriodSeconds), 
+                        TimeSpan.FromMinutes(pollingPeriodMinutes), 
                         delegate
                         {
                             this.StartJobSchedulerAction();
@@ -213,7 +213,7 @@ namespace App.Classes.Screens
                         if (displayGasInfo != null)
                         {
                             DisplayGasInfo = displayGasInfo;
-                            UpPositionForCurrentGasLine();
+                            ShowGasInfo();
 
                             IsLoadedData = true;
                             OnPropertyChanged("IsLoadedData");
@@ -224,7 +224,7 @@ namespace App.Classes.Screens
                 }
                 else
                 {
-                    UpPositionForCurrentGasLine();
+                    ShowGasInfo();
                 }
             }
             else 
@@ -238,7 +238,7 @@ namespace App.Classes.Screens
                     {
                         Global.Instance.AlertService.DisplayAlert(null, ThemeManager.Error_No_Connection, "OK");
 
-                        UpPositionForCurrentGasLine();
+                        ShowGasInfo();
                     });
                 }
                 else if (CustomerInfo != null)
@@ -251,12 +251,11 @@ namespace App.Classes.Screens
                     {
                         Global.Instance.HideHud();
 
-                        // A successful load also restarts the timer, through
-                        // UpPositionForCurrentGasLine.
+                        // A successful load also restarts the timer, through ShowGasInfo.
                         if (displayGasInfo != null)
                         {
                             DisplayGasInfo = displayGasInfo;
-                            UpPositionForCurrentGasLine();
+                            ShowGasInfo();
 
                             IsLoadedData = true;
                             OnPropertyChanged("IsLoadedData");
@@ -271,7 +270,7 @@ namespace App.Classes.Screens
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        this.UpPositionForCurrentGasLine();
+                        this.ShowGasInfo();
                     });
                 }
             }
@@ -315,7 +314,7 @@ namespace App.Classes.Screens
         /// Refreshes every displayed reading and the update status from DisplayGasInfo, shows "--"
         /// and no status when there is none, and always ends by (re)starting the polling timer.
         /// </summary>
-        private void UpPositionForCurrentGasLine()
+        private void ShowGasInfo()
         {
             // up numbers
             if (DisplayGasInfo != null)

@@ -80,10 +80,10 @@ namespace App.Classes.Screens
 			}
 
 			this.AppVersion = Global.Instance.Appversion;
-			this.OnClickHandler ();
+			this.SetupClickHandlers ();
 		}
 
-		void OnClickHandler(){
+		void SetupClickHandlers(){
 			this.Btn1.GestureRecognizers.Add(new TapGestureRecognizer
 				{
 					Command = new Command(() => {
@@ -264,21 +264,21 @@ namespace App.Classes.Screens
 				return;
 			}
 			Global.Instance.ShowHud ("");
-			var checkedDevice = await ApiManager.Instance.UnregisterDevice (deviceId);
+			var unregisterResult = await ApiManager.Instance.UnregisterDevice (deviceId);
 			Device.BeginInvokeOnMainThread (() => {
 				Global.Instance.HideHud ();
-				if (checkedDevice != null) {
-					if (checkedDevice.responseCode == 200) {
+				if (unregisterResult != null) {
+					if (unregisterResult.responseCode == 200) {
 						// A 200 response counts as success only when deviceUnregister is present;
 						// otherwise the server message is shown and the page stays.
-						if (checkedDevice.deviceUnregister != null) {
+						if (unregisterResult.deviceUnregister != null) {
 							App.CurrentApp.ShowError (ThemeManager.unregister_device_success,"");
 							App.CurrentApp.ShowMainPage ();
 						}else{
-							Global.Instance.AlertService.DisplayAlert (null, checkedDevice.responseMsg, "OK");
+							Global.Instance.AlertService.DisplayAlert (null, unregisterResult.responseMsg, "OK");
 						}
 					} else {
-						string error = string.Format ("{0} - {1}", checkedDevice.responseCode, checkedDevice.responseMsg);
+						string error = string.Format ("{0} - {1}", unregisterResult.responseCode, unregisterResult.responseMsg);
 						Global.Instance.AlertService.DisplayAlert (null, error, "OK");
 					}
 				} else {

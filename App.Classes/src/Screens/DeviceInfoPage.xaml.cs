@@ -122,21 +122,21 @@ namespace App.Classes.Screens
 
 			Global.Instance.ShowHud ("");
 
-			var checkedDevice = await ApiManager.Instance.UnregisterDevice (deviceId);
+			var unregisterResult = await ApiManager.Instance.UnregisterDevice (deviceId);
 			Device.BeginInvokeOnMainThread (() => {
 				Global.Instance.HideHud ();
-				if (checkedDevice != null) {
-					if (checkedDevice.responseCode == 200) {
+				if (unregisterResult != null) {
+					if (unregisterResult.responseCode == 200) {
 						// A 200 without deviceUnregister is treated as failure and shows the
 						// server message.
-						if (checkedDevice.deviceUnregister != null) {
+						if (unregisterResult.deviceUnregister != null) {
 							App.CurrentApp.ShowError (ThemeManager.unregister_device_success,"");
 							App.CurrentApp.ShowMainPage ();
 						}else{
-							Global.Instance.AlertService.DisplayAlert (null, checkedDevice.responseMsg, "OK");
+							Global.Instance.AlertService.DisplayAlert (null, unregisterResult.responseMsg, "OK");
 						}
 					} else {
-						string error = string.Format ("{0} - {1}", checkedDevice.responseCode, checkedDevice.responseMsg);
+						string error = string.Format ("{0} - {1}", unregisterResult.responseCode, unregisterResult.responseMsg);
 						Global.Instance.AlertService.DisplayAlert (null, error, "OK");
 					}
 				} else {

@@ -21,24 +21,24 @@ namespace App.Classes.Screens
 
         async void HandleStatisticBtnClickedAsync()
         {
-            var input = ThemeManager.statistic_week;
-            var input2 = ThemeManager.statistic_month;
-            var action = await   DisplayActionSheet(null, "Cancel", null, input, input2);
+            var weekTitle = ThemeManager.statistic_week;
+            var monthTitle = ThemeManager.statistic_month;
+            var action = await   DisplayActionSheet(null, "Cancel", null, weekTitle, monthTitle);
             // DisplayActionSheet returns the tapped button's text, or null when dismissed; any
             // other text, such as "Cancel", leaves the chart unchanged.
             if (action != null)
             {
                 
-                if (action.Equals(input))
+                if (action.Equals(weekTitle))
                 {
-                    StatisticLbl.Text = input;
+                    StatisticLbl.Text = weekTitle;
                     // Replacing the whole BindingContext rebuilds the bound chart data rather than
                     // updating the existing model.
                     BindingContext = new StatisticsViewModel(0);
                 }
-                else if (action.Equals(input2))
+                else if (action.Equals(monthTitle))
                 {
-                    StatisticLbl.Text = input2;
+                    StatisticLbl.Text = monthTitle;
                     BindingContext = new StatisticsViewModel(1);
                }
             }

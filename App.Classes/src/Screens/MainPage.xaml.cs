@@ -96,7 +96,7 @@ namespace App.Classes.Screens
                     InitCarousel(false);
                     this.CustomerAddress.IsVisible = false;
 
-                    UpPositionForCurrentGasLine();
+                    ShowGasInfo();
                 }
             }
 
@@ -240,13 +240,13 @@ namespace App.Classes.Screens
 							this.DisplayGasInfo = displayGasInfo;
 							IsLoadedData = true;
 							OnPropertyChanged("IsLoadedData");
-							UpPositionForCurrentGasLine();
+							ShowGasInfo();
 						}
 					});
 				}
 				else
 				{
-					UpPositionForCurrentGasLine();
+					ShowGasInfo();
 				}
             }
 
@@ -256,7 +256,7 @@ namespace App.Classes.Screens
 					Global.Instance.AlertService.DisplayAlert(null, ThemeManager.Error_No_Connection, "OK");
                     // With no connection the screen is redrawn from the data it had, which starts
                     // the timer, so polling still retries later.
-                    UpPositionForCurrentGasLine();
+                    ShowGasInfo();
                 });
 			}
             else if (CustomerInfo != null)
@@ -272,13 +272,13 @@ namespace App.Classes.Screens
 						this.DisplayGasInfo = displayGasInfo;
                         IsLoadedData = true;
 						OnPropertyChanged("IsLoadedData");
-						UpPositionForCurrentGasLine();
+						ShowGasInfo();
 					}
                 });
             }
             else
             {
-                UpPositionForCurrentGasLine();
+                ShowGasInfo();
             }
         }
         #endregion
@@ -316,7 +316,7 @@ namespace App.Classes.Screens
         #endregion
 
         #region Handle GUI update when data loaded and called by event handler
-        void UpPositionForCurrentGasLine()
+        void ShowGasInfo()
         {
             if (this.DisplayGasInfo != null)
             {
@@ -394,7 +394,7 @@ namespace App.Classes.Screens
                     this.DisplayGasInfo = displayGasInfo;
                     IsLoadedData = true;
                     OnPropertyChanged("IsLoadedData");
-                    UpPositionForCurrentGasLine();
+                    ShowGasInfo();
                     // This is raised only for a non-null result, after this screen has been
                     // updated.
                     OnSavedGasInfo?.Invoke(this.DisplayGasInfo);

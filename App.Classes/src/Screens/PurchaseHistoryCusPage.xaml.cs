@@ -53,10 +53,10 @@ namespace App.Classes.Screens
         #region Methods
         public async void InitDataAsync()
         {
-            RegisterDevice temp = StorageManager.Instance.RegisterDevice();
-            if (temp != null)
+            RegisterDevice registeredDevice = StorageManager.Instance.RegisterDevice();
+            if (registeredDevice != null)
             {
-                if(!string.IsNullOrEmpty(temp.deviceId))
+                if(!string.IsNullOrEmpty(registeredDevice.deviceId))
                 {
                     // With no connection the list stays empty and IsLoadedData stays false.
                     if(!Global.Instance.IsConnectionAvailable())
@@ -69,7 +69,7 @@ namespace App.Classes.Screens
                     {
                         Global.Instance.ShowHud("");
 
-                        CustomerHistoryDTO result = await ApiManager.Instance.GetListPurchaseHistory(temp.customerCode);
+                        CustomerHistoryDTO result = await ApiManager.Instance.GetListPurchaseHistory(registeredDevice.customerCode);
 
                         // Everything touching bindings or the collection is marshalled to the main
                         // thread after the await.
@@ -92,10 +92,10 @@ namespace App.Classes.Screens
                                     DataSource.Clear();
                                 }
                                 // A 200 reply with no history still clears the previous rows.
-                                if (result.customerHistoryAsycDTO !=null)
+                                if (result.customerHistorySyncDTO !=null)
                                 {
                                     DataSource.Add(new PurchaseHistoryHeaderCellViewModel());
-                                    foreach (var item in result.customerHistoryAsycDTO.customerHistory)
+                                    foreach (var item in result.customerHistorySyncDTO.customerHistory)
                                     {
                                         DataSource.Add(new PurchaseHistoryDataCellViewModel(item));
                                     }

@@ -140,19 +140,19 @@ namespace App.Classes.Screens
 
 
 
-            Grid stackLayout = new Grid()
+            Grid grid = new Grid()
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 BackgroundColor = ThemeManager.Transparent
             };
-            stackLayout.Children.Add(scannerBackground);
-            stackLayout.Children.Add(zxingView);
+            grid.Children.Add(scannerBackground);
+            grid.Children.Add(zxingView);
 
-            scannerContainer.Children.Add(stackLayout);
+            scannerContainer.Children.Add(grid);
             scannerContainer.Children.Add(zxingAnimatedView);
 
-            BackgroundAsynAnimation();
+            AnimateScanLine();
         }
 
 
@@ -196,7 +196,7 @@ namespace App.Classes.Screens
         /// Runs while the page has a parent: the line moves between top and bottom of the
         /// container, 1500 ms each way, and stops once the page is removed.
         /// </summary>
-        void BackgroundAsynAnimation()
+        void AnimateScanLine()
         {
             if (zxingAnimatedView != null)
             {
@@ -239,24 +239,24 @@ namespace App.Classes.Screens
                 });
                 return;
             }
-            RegisterDeviceDTO checkedDevice = await ApiManager.Instance.RegisterDeviceForCustomerApp(BarCode, deviceId, deviceName);
+            RegisterDeviceDTO registerResult = await ApiManager.Instance.RegisterDeviceForCustomerApp(BarCode, deviceId, deviceName);
 
             Device.BeginInvokeOnMainThread(() =>
             {
                 Global.Instance.HideHud();
-                if (checkedDevice != null)
+                if (registerResult != null)
                 {
                     // 200, 201 and 406 are all handled as success, but only when the reply carries
                     // a device record.
-                    if (checkedDevice.responseCode == 200 ||
-                        checkedDevice.responseCode == 201 ||
-                        checkedDevice.responseCode == 406)
+                    if (registerResult.responseCode == 200 ||
+                        registerResult.responseCode == 201 ||
+                        registerResult.responseCode == 406)
                     {
-                        if (checkedDevice.deviceRegister != null)
+                        if (registerResult.deviceRegister != null)
                         {
                             // The record is saved before the token update and the page change, so
                             // the main page and menu read the new registration.
-                            StorageManager.Instance.SaveRegisterDevice(checkedDevice.deviceRegister);
+                            StorageManager.Instance.SaveRegisterDevice(registerResult.deviceRegister);
                             UpdateFirebaseToken();
                             App.CurrentApp.ShowMainPage();
                         }
@@ -264,13 +264,13 @@ namespace App.Classes.Screens
                         {
                             // An accepted code with no device record shows the server message
                             // instead of moving on.
-                            Global.Instance.AlertService.DisplayAlert(null, checkedDevice.responseMsg, "OK");
+                            Global.Instance.AlertService.DisplayAlert(null, registerResult.responseMsg, "OK");
                         }
                     }
                     else
                     {
                         // Other codes show the code and message together, e.g. "404 - message".
-                        string errorMsg = string.Format("{0} - {1}", checkedDevice.responseCode, checkedDevice.responseMsg);
+                        string errorMsg = string.Format("{0} - {1}", registerResult.responseCode, registerResult.responseMsg);
                         Global.Instance.AlertService.DisplayAlert(null, errorMsg, "OK");
                     }
                 }

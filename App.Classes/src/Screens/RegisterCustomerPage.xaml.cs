@@ -97,8 +97,7 @@ namespace App.Classes.Screens
         {
             get
             {
-                var _phoneNumber = PhoneNumber;
-                return !String.IsNullOrWhiteSpace(_phoneNumber);
+                return !String.IsNullOrWhiteSpace(PhoneNumber);
             }
             set
             {
@@ -171,7 +170,7 @@ namespace App.Classes.Screens
             // them back on.
             IsNotEmptyResults = false;
             Global.Instance.ShowHud("");
-            var result = await ApiManager.Instance.SearchUser(PhoneNumber);
+            var result = await ApiManager.Instance.SearchCustomer(PhoneNumber);
             // The UI work after the await is pushed to the main thread, as is the hiding of the
             // progress indicator.
             Device.BeginInvokeOnMainThread(() =>
@@ -245,7 +244,7 @@ namespace App.Classes.Screens
             }
             // The selected row is captured before the await, so a later change of selection does
             // not alter which customer is registered.
-            var subscribeCustomer = ((SearchCustomerCellViewModel)lstListView.SelectedItem).Customer;
+            var selectedCustomer = ((SearchCustomerCellViewModel)lstListView.SelectedItem).Customer;
             if (!Global.Instance.IsConnectionAvailable())
             {
                 Device.BeginInvokeOnMainThread(() =>
@@ -257,7 +256,7 @@ namespace App.Classes.Screens
             Global.Instance.ShowHud("");
             // DeviceCode is null when the page was built with the parameterless constructor; that
             // null is passed to the API unchanged.
-            var result = await ApiManager.Instance.RegisterDeviceForEmployeeApp(DeviceCode, subscribeCustomer.code, subscribeCustomer.phoneNumber());
+            var result = await ApiManager.Instance.RegisterDeviceForEmployeeApp(DeviceCode, selectedCustomer.code, selectedCustomer.phoneNumber());
             Device.BeginInvokeOnMainThread(async () =>
             {
                 Device.BeginInvokeOnMainThread(() =>
@@ -268,7 +267,7 @@ namespace App.Classes.Screens
                 {
                     if (result.responseCode == 200)
                     {
-                        CustomerInfo customerInfo = new CustomerInfo(subscribeCustomer, DeviceCode);
+                        CustomerInfo customerInfo = new CustomerInfo(selectedCustomer, DeviceCode);
 
                         // The local insert result is not checked; the main page is refreshed
                         // whether or not the insert succeeded.

@@ -22,7 +22,7 @@ namespace App.Classes.Screens
 
             Title = ThemeManager.menu_1;
 
-            InitFakeData();
+            InitDataAsync();
         }
 
         void SearchBarCustomer_TextChanged(object sender, TextChangedEventArgs e)
@@ -64,16 +64,16 @@ namespace App.Classes.Screens
         /// The collection is created before the await, so searches typed during loading filter an
         /// empty list instead of hitting null.
         /// </summary>
-        async void InitFakeData()
+        async void InitDataAsync()
         {
             DataSource = new ObservableCollection<ScannedCustomerCellViewModel>();
 
             List<CustomerInfo> customerInfoList = await DataManager.Instance.GetCustomerInfoListAsync();
             if (customerInfoList != null)
             {
-                foreach (CustomerInfo i in customerInfoList)
+                foreach (CustomerInfo customerInfo in customerInfoList)
                 {
-                    DataSource.Add(new ScannedCustomerCellViewModel(i));
+                    DataSource.Add(new ScannedCustomerCellViewModel(customerInfo));
                 }
             }
 

@@ -8,13 +8,13 @@ namespace App.Classes.Screens
         public SettingsPage()
         {
             InitializeComponent();
-            OnClickHandler();
+            SetupClickHandlers();
             // Label reads as the localized caption followed by a space and the version, for
             // example caption "Version" and version "1.2" give "Version 1.2".
             AppVersion.Text = ThemeManager.setting_title_4 + " " + Global.Instance.Appversion;
         }
 
-        void OnClickHandler()
+        void SetupClickHandlers()
         {
             // Handlers are attached once here; calling this method again would subscribe each
             // handler a second time.

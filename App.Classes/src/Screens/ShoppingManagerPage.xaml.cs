@@ -86,14 +86,14 @@ namespace App.Classes.Screens
 			rellayout.Children.Add(view, Constraint.Constant(2), Constraint.Constant(2));
 			rellayout.Children.Add(numberOfGas, Constraint.Constant(2), Constraint.Constant(2));
 			var plusButton = new Label() { HeightRequest = 30, WidthRequest = 30, Text = "+", FontAttributes = FontAttributes.Bold, TextColor = Color.Black, VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Center, BackgroundColor = Color.FromHex("#EAEDED") };
-			var subtitleButton = new Label() { HeightRequest = 30, WidthRequest = 30, Text = "-", TextColor = Color.Black, FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Center, BackgroundColor = Color.FromHex("#EAEDED") };
+			var minusButton = new Label() { HeightRequest = 30, WidthRequest = 30, Text = "-", TextColor = Color.Black, FontAttributes = FontAttributes.Bold, VerticalTextAlignment = TextAlignment.Center, HorizontalTextAlignment = TextAlignment.Center, BackgroundColor = Color.FromHex("#EAEDED") };
 
-			var controllerNumber = new StackLayout() { Orientation = StackOrientation.Horizontal, Margin = new Thickness(0, 0, 5, 0), Children = { subtitleButton, rellayout, plusButton }, Spacing = 2 };
+			var controllerNumber = new StackLayout() { Orientation = StackOrientation.Horizontal, Margin = new Thickness(0, 0, 5, 0), Children = { minusButton, rellayout, plusButton }, Spacing = 2 };
 			var price = new Label() { FontSize = 17, Text = ThemeManager.total + (300000 * value) };
 			var gasStackLayout = new StackLayout() { Orientation = StackOrientation.Vertical, VerticalOptions = LayoutOptions.CenterAndExpand, Children = { nameOfGas, price, controllerNumber } };
 			var lineBoxView = new BoxView { BackgroundColor = Color.Black.MultiplyAlpha(0.2), HeightRequest = 1, Margin = new Thickness(5, 0, 5, 0) };
 
-			Grid EachItemGrid = new Grid
+			Grid itemGrid = new Grid
 			{
 				ColumnDefinitions = new ColumnDefinitionCollection {
 					new ColumnDefinition { Width = new GridLength(0.3, GridUnitType.Star)},
@@ -101,16 +101,16 @@ namespace App.Classes.Screens
 				}
 			};
 
-			EachItemGrid.Children.Add(gasIcon, 0, 0);
-			EachItemGrid.Children.Add(gasStackLayout, 1, 0);
+			itemGrid.Children.Add(gasIcon, 0, 0);
+			itemGrid.Children.Add(gasStackLayout, 1, 0);
 
-			Container.Children.Add(EachItemGrid);
+			Container.Children.Add(itemGrid);
 			Container.Children.Add(lineBoxView);
 			//Setup touch event
 			plusButton.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { numberOfGas.Text = "" + (++value); TotalPrice = "" + (totalPrice + 300000); price.Text = ThemeManager.total + (300000 * value); }) });
 
 			// Stops at zero, so neither the count nor the total drops below this row's share.
-			subtitleButton.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { if (value > 0) { numberOfGas.Text = "" + (--value); TotalPrice = "" + (totalPrice - 300000); price.Text = ThemeManager.total + (300000 * value); } }) });
+			minusButton.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => { if (value > 0) { numberOfGas.Text = "" + (--value); TotalPrice = "" + (totalPrice - 300000); price.Text = ThemeManager.total + (300000 * value); } }) });
 		}
 	}
 }

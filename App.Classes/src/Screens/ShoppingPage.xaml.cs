@@ -18,7 +18,7 @@ namespace App.Classes.Screens
         /// Per-product count keyed by display name, handed to ShoppingManagerPage; products with
         /// the same name would share one count.
         /// </summary>
-        Dictionary<string, int> NumberAndTypeGasBox = new Dictionary<string, int>();
+        Dictionary<string, int> numberAndTypeGasBox = new Dictionary<string, int>();
         public ShoppingPage()
         {
             InitializeComponent();
@@ -27,7 +27,7 @@ namespace App.Classes.Screens
 
         void OpenShoppingManagerPage()
         {
-            ShoppingManagerPage shoppingManagerPage = new ShoppingManagerPage(NumberAndTypeGasBox);
+            ShoppingManagerPage shoppingManagerPage = new ShoppingManagerPage(numberAndTypeGasBox);
             Navigation.PushAsync(shoppingManagerPage);
         }
 
@@ -42,13 +42,13 @@ namespace App.Classes.Screens
             shoppingModelList.Add(new ShoppingModel("TTAGAS Đỏ 12kg", "990 đại lý đang bán"));
             shoppingModelList.Add(new ShoppingModel("TTAGAS Vàng Bọc Nhựa", "990 đại lý đang bán"));
 
-            var numberOfmodel = shoppingModelList.Count;
+            var modelCount = shoppingModelList.Count;
             // Two cards per row, rounded up: 7 products give 3 + 1 = 4 rows, the last with one
             // card.
-            int row = numberOfmodel / 2 + numberOfmodel % 2;
+            int row = modelCount / 2 + modelCount % 2;
             int currentModel = 0;
 
-            if (numberOfmodel == 0)
+            if (modelCount == 0)
             {
                 return;
             }
@@ -58,7 +58,7 @@ namespace App.Classes.Screens
                 for (int j = 0; j < 2; j++)
                 {
                     // Stops filling the final row when the product count is odd.
-                    if (currentModel >= numberOfmodel)
+                    if (currentModel >= modelCount)
                     {
                         break;
                     }
@@ -123,7 +123,7 @@ namespace App.Classes.Screens
             // Only the plus icon adds to the cart; each tap adds one unit of this product.
             icPlus.GestureRecognizers.Add(new TapGestureRecognizer
             {
-                Command = new Command(() => HandleAddToCartAsync(shopping))
+                Command = new Command(() => HandleAddToCart(shopping))
             });
 
             var productOptionLayout = new StackLayout
@@ -157,17 +157,17 @@ namespace App.Classes.Screens
             return cardFrame;
         }
 
-        void HandleAddToCartAsync(ShoppingModel shopping)
+        void HandleAddToCart(ShoppingModel shopping)
         {
             numberProductAddToCart = numberProductAddToCart + 1;
-            if(NumberAndTypeGasBox.ContainsKey(shopping.Name))
+            if(numberAndTypeGasBox.ContainsKey(shopping.Name))
             {
-                var number = NumberAndTypeGasBox[shopping.Name];
+                var number = numberAndTypeGasBox[shopping.Name];
                 number = number + 1;
-                NumberAndTypeGasBox[shopping.Name] = number;
+                numberAndTypeGasBox[shopping.Name] = number;
             } else
             {
-                NumberAndTypeGasBox.Add(shopping.Name, 1);
+                numberAndTypeGasBox.Add(shopping.Name, 1);
             }
 
 

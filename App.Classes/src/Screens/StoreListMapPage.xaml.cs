@@ -18,7 +18,7 @@ namespace App.Classes.Screens
         /// Set on the first OnAppearing so the location lookup runs only once per page instance;
         /// later appearances keep whatever the map already shows.
         /// </summary>
-        public bool IsFirstLoad
+        public bool HasLoaded
         {
             get; set;
         }
@@ -38,7 +38,7 @@ namespace App.Classes.Screens
             // UpdateSuggestionAndShow resets this to refresh that binding.
             this.BindingContext = this;
 			ToolbarItems.Add(new ToolbarItem("List", ThemeManager.Ic_List, () => {
-                ShowPopUpChoseGasType();
+                ShowPopUpChooseSearchRange();
             }, ToolbarItemOrder.Default, 0));
 
             var map = mapView as Xamarin.Forms.GoogleMaps.Map;
@@ -59,9 +59,9 @@ namespace App.Classes.Screens
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            if (!IsFirstLoad)
+            if (!HasLoaded)
             {
-                IsFirstLoad = true;
+                HasLoaded = true;
                 FindNearUserLocation();
             }
         }
@@ -78,14 +78,14 @@ namespace App.Classes.Screens
             double latitude = 0; double longitude = 0;
             bool userLocationEnabled = false;
             bool hasDeviceLocation = false;
-            var device = StorageManager.Instance.RegisterDevice();
-            if (device != null)
+            var registeredDevice = StorageManager.Instance.RegisterDevice();
+            if (registeredDevice != null)
             {
-                if (device.customer != null)
+                if (registeredDevice.customer != null)
                 {
-                    if (!string.IsNullOrEmpty(device.customer.address))
+                    if (!string.IsNullOrEmpty(registeredDevice.customer.address))
                     {
-                        LocationDTO location = await LocationManager.Instance.GetPlaceInfo(device.customer.address);
+                        LocationDTO location = await LocationManager.Instance.GetPlaceInfo(registeredDevice.customer.address);
                         if (location != null)
                         {
                             latitude = location.Latitude; longitude = location.Longitude; userLocationEnabled = true;
@@ -96,10 +96,10 @@ namespace App.Classes.Screens
             }
             if (!hasDeviceLocation)
             {
-                var mLocation = await LocationManager.Instance.GetCurrentPosition();
-                if (mLocation != null)
+                var currentPosition = await LocationManager.Instance.GetCurrentPosition();
+                if (currentPosition != null)
                 {
-                    latitude = mLocation.Latitude; longitude = mLocation.Longitude; userLocationEnabled = true;
+                    latitude = currentPosition.Latitude; longitude = currentPosition.Longitude; userLocationEnabled = true;
                 }
                 else
                 {
@@ -114,7 +114,7 @@ namespace App.Classes.Screens
         /// Runs off the UI thread until the search returns, then rebuilds circles and pins on the
         /// main thread. Parameter order is longitude first, unlike Position.
         /// </summary>
-        async void FindNearLocation(double longitude, double latitude, bool ShowUserLocation = true, bool all = false)
+        async void FindNearLocation(double longitude, double latitude, bool showUserLocation = true, bool all = false)
         {
             var nearestPosition = new Position(latitude, longitude);
             List<Store> stores = await ApiManager.Instance.SearchStore(longitude, latitude);
@@ -124,12 +124,12 @@ namespace App.Classes.Screens
                 var map = mapView as Map;
                 map.Circles.Clear();
                 map.Pins.Clear();
-                map.MyLocationEnabled = ShowUserLocation;
+                map.MyLocationEnabled = showUserLocation;
                 nearestPosition = new Position(latitude, longitude);
 
                 // Without a user position the coordinates carry nothing meaningful, so the first
                 // store becomes the centre of the circle and the view.
-                if (!ShowUserLocation)
+                if (!showUserLocation)
                 {
                     if(stores?.Count > 0)
                     {
@@ -158,21 +158,21 @@ namespace App.Classes.Screens
                     bool isFirst = true;
                     foreach (var store in stores)
                     {
-                        string Name = "";
+                        string pinLabel = "";
                         if (string.IsNullOrEmpty(store.DistanceValue))
                         {
-                            Name = "CH " + store.Name;
+                            pinLabel = "CH " + store.Name;
                         }
                         else
                         {
-                            Name = $"{store.DistanceValue} - CH {store.Name}";
+                            pinLabel = $"{store.DistanceValue} - CH {store.Name}";
                         }
                         var position = new Position(store.Latitude, store.Longitude);
                         var pin = new Pin
                         {
                             Type = PinType.Generic,
                             Position = position,
-                            Label = Name + (string.IsNullOrEmpty(store.PhoneNumber) ? "" : (" - SĐT: " + store.PhoneNumber)),
+                            Label = pinLabel + (string.IsNullOrEmpty(store.PhoneNumber) ? "" : (" - SĐT: " + store.PhoneNumber)),
                             Address = store.Address,
                             Icon = Xamarin.Forms.GoogleMaps.BitmapDescriptorFactory.DefaultMarker(isFirst ? Color.Red : Color.Orange),
                             Tag = store
@@ -321,7 +321,7 @@ namespace App.Classes.Screens
         /// <summary>
         /// Show popup list
         /// </summary>
-        async void ShowPopUpChoseGasType()
+        async void ShowPopUpChooseSearchRange()
         {
             var items = new string[] { "Gần nhất", "Tất cả" };
             var action = await DisplayActionSheet(null, "Cancel", null, items);

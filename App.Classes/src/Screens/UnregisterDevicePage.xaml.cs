@@ -96,7 +96,7 @@ namespace App.Classes.Screens
         /// </summary>
         public void CreateZXingScannerView()
         {
-            var space = new BoxView
+            var scannerBackground = new BoxView
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -146,14 +146,13 @@ namespace App.Classes.Screens
                     });
                
 
-            }
-            ;
+            };
             var grid = new Grid
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 BackgroundColor = ThemeManager.Transparent,
-                Children = { space, this.zxingView }
+                Children = { scannerBackground, this.zxingView }
             };
 
             scannerContainer.Children.Add(grid);
@@ -161,7 +160,7 @@ namespace App.Classes.Screens
 
             // Called after zxingAnimatedView is added to scannerContainer, since the animation
             // lays it out inside that container.
-            BackgroundAsynAnimation();
+            AnimateScanLine();
 
 
 
@@ -214,7 +213,7 @@ namespace App.Classes.Screens
             }
         }
 
-        void BackgroundAsynAnimation()
+        void AnimateScanLine()
         {
             if (zxingAnimatedView != null)
             {
@@ -266,31 +265,31 @@ namespace App.Classes.Screens
             }
             else
             {
-                var checkedDevice = await ApiManager.Instance.UnregisterDevice(BarCode);
+                var unregisterResult = await ApiManager.Instance.UnregisterDevice(BarCode);
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     Global.Instance.HideHud();
-                    if (checkedDevice != null)
+                    if (unregisterResult != null)
                     {
-                        if (checkedDevice.responseCode == 200)
+                        if (unregisterResult.responseCode == 200)
                         {
                             // A 200 reply is a success only if deviceUnregister is present;
                             // otherwise the server message is shown and the page stays.
-                            if (checkedDevice.deviceUnregister != null)
+                            if (unregisterResult.deviceUnregister != null)
                             {
                                 App.CurrentApp.ShowError(ThemeManager.unregister_device_success,"");
                                 App.CurrentApp.ShowMainPage();
                             }
                             else
                             {
-                                Global.Instance.AlertService.DisplayAlert(null, checkedDevice.responseMsg, "OK");
+                                Global.Instance.AlertService.DisplayAlert(null, unregisterResult.responseMsg, "OK");
                             }
                         }
                         else
                         {
                             // Non-200 replies show as "code - message", e.g. "404 - Not found".
-                            string error = string.Format("{0} - {1}", checkedDevice.responseCode, checkedDevice.responseMsg);
+                            string error = string.Format("{0} - {1}", unregisterResult.responseCode, unregisterResult.responseMsg);
 
                             Global.Instance.AlertService.DisplayAlert(null, error, "OK");
                         }

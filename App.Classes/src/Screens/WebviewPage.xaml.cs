@@ -44,7 +44,7 @@ namespace App.Classes.Screens
             };
             // Navigating shows the progress indicator and Navigated hides it, so the indicator
             // tracks every page load, including links followed inside the view.
-            webView.Navigated += webOnEndNavigating;
+            webView.Navigated += webOnNavigated;
             webView.Navigating += webOnNavigating;
             // The web view is built in code and added to Container after InitializeComponent, so
             // Container must exist in the XAML.
@@ -56,7 +56,7 @@ namespace App.Classes.Screens
 	        progressIndicator.IsVisible = true;
         }
 
-        void webOnEndNavigating(object sender, WebNavigatedEventArgs e)
+        void webOnNavigated(object sender, WebNavigatedEventArgs e)
         {
 	        progressIndicator.IsVisible = false;
         }

@@ -20,13 +20,10 @@ namespace App.Droid.Classes
 			return storage.Get(key, defaultValue);
 		}
 
-		/// <summary>
-		/// The last argument is the value stored, despite its name.
-		/// </summary>
-		public void Put<T>(string group, string key, T defaultValue)
+		public void Put<T>(string group, string key, T value)
 		{
 			var storage = SimpleStorage.EditGroup(group);
-			storage.Put(key, defaultValue);
+			storage.Put(key, value);
 		}
 	}
 }
