@@ -120,7 +120,7 @@ namespace App.Classes.DTOs
         /// back to 12 kg; e.g. 6 / 12 = 0.5.
         /// </summary>
         public float PercentRemain() {
-            return (float)Math.Round((double)(gasWeight / (((int)gasTotalWeight == 0) ? 12f : gasTotalWeight)), 3);
+            return (float)Math.Round(gasWeight / (((int)gasTotalWeight == 0) ? 12f : gasTotalWeight), 3);
         }
         public string Temperature()
         {
@@ -245,6 +245,7 @@ namespace App.Classes.DTOs
             {
                 return ThemeManager.Ic_Nhietke_High;
             }
+            else
             {
                 return ThemeManager.Ic_Nhietke_Medium;
             }

@@ -65,12 +65,7 @@ namespace App.Classes.Managers
                 {
                     var responseContent = await response.Content.ReadAsStringAsync();
 
-                    var resultObj = await Task.Run(() =>
-                    {
-                        return JsonConvert.DeserializeObject<T>(responseContent);
-                    });
-
-                    return resultObj;
+                    return await Task.Run(() => JsonConvert.DeserializeObject<T>(responseContent));
                 }
                 catch (JsonSerializationException)
                 {
@@ -83,7 +78,7 @@ namespace App.Classes.Managers
             }
             else
             {
-                var responseContent = await response.Content.ReadAsStringAsync();
+                await response.Content.ReadAsStringAsync();
             }
 
             return default(T);
@@ -101,7 +96,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(ApiManager.APIUrl, content);
                 activeUser = await ProcessResponse<ActiveUserDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -129,7 +124,7 @@ namespace App.Classes.Managers
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -148,7 +143,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(APIUrl, content);
                 searchResult = await ProcessResponse<CustomerSearchDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -168,7 +163,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(APIUrl, content);
                 result = await ProcessResponse<RegisterDeviceDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -188,7 +183,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(APIUrl, content);
                 result = await ProcessResponse<RegisterDeviceDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -208,7 +203,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(APIUrl, content);
                 result = await ProcessResponse<UnregisterDeviceDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -228,7 +223,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(APIUrl, content);
                 result = await ProcessResponse<GasInfoDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -248,7 +243,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(APIUrl, content);
                 result = await ProcessResponse<CustomerDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -268,7 +263,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(APIUrl, content);
                 result = await ProcessResponse<CustomerHistoryDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -289,7 +284,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(APIUrl, content);
                 responseData = await ProcessResponse<AppConfigDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -318,7 +313,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(APIUrl, content);
                 result = await ProcessResponse<CustomerLastUsedDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -348,12 +343,12 @@ namespace App.Classes.Managers
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
 
-            return result != null ? result : new List<Store>();
+            return result ?? new List<Store>();
         }
 
         public async Task<GasInfoUpdateDTO> UpdateGasInfo(GasInfoUpdate gasInfoUpdate)
@@ -368,7 +363,7 @@ namespace App.Classes.Managers
                 var response = await _client.PostAsync(APIUrl, content);
                 result = await ProcessResponse<GasInfoUpdateDTO>(response);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }

@@ -41,9 +41,7 @@ namespace App.Classes.Managers
 
         private DataManager()
 		{
-			var databaseName = DatabaseName + DatabaseVersion + ".db";
-            
-			this._connection = Global.Instance.SQLiteService.GetConnection(databaseName);
+			this._connection = Global.Instance.SQLiteService.GetConnection(DatabaseName + DatabaseVersion + ".db");
 		}
 
 		#region Database

@@ -15,7 +15,7 @@ namespace App.Classes.Managers
 
 		public static String APIUrl="https://maps.googleapis.com/maps/api/distancematrix/json";
 
-		private static String APIKey = "YOUR_GOOGLE_MAPS_API_KEY";
+		private static String APIKey = GoogleMapKeys.GOOGLE_MAPS_API_KEY;
 
 		private static readonly Lazy<DistanceManager> _lazyInstance = new Lazy<DistanceManager>(() => new DistanceManager());
 
@@ -93,8 +93,7 @@ namespace App.Classes.Managers
 			if (response.IsSuccessStatusCode)
 			{
 				// Special case for bool (since serialization doesn't work well with raw boolean values)
-				Type t = typeof(T);
-				if (t == typeof(bool))
+				if (typeof(T) == typeof(bool))
 					return (T)(object)true;
 
 				// Process JSON response
@@ -113,7 +112,7 @@ namespace App.Classes.Managers
 			}
 			else
 			{
-				var responseContent = await response.Content.ReadAsStringAsync();
+				await response.Content.ReadAsStringAsync();
 			}
 
 			return default(T);

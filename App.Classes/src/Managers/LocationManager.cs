@@ -17,7 +17,7 @@ namespace App.Classes.Managers
 	{
 		public static String APIUrl = "https://maps.googleapis.com/maps/api/geocode/json";
 
-		private static String APIKey = "YOUR_GOOGLE_MAPS_API_KEY";
+		private static String APIKey = GoogleMapKeys.GOOGLE_MAPS_API_KEY;
 
 		private HttpClient _client;
 
@@ -134,9 +134,6 @@ namespace App.Classes.Managers
 			    return null;
 		    }
 
-		    string output = string.Format("Time: {0} \nLat: {1} \nLong: {2} \nAltitude: {3} \nAltitude Accuracy: {4} \nAccuracy: {5} \nHeading: {6} \nSpeed: {7}",
-			    result.Timestamp, result.Latitude, result.Longitude, result.Altitude, result.AltitudeAccuracy, result.Accuracy, result.Heading, result.Speed);
-            
 		    return result;
 	    }
 
@@ -151,8 +148,7 @@ namespace App.Classes.Managers
 			if (response.IsSuccessStatusCode)
 			{
 				// Special case for bool (since serialization doesn't work well with raw boolean values)
-				Type t = typeof(T);
-				if (t == typeof(bool))
+				if (typeof(T) == typeof(bool))
 					return (T)(object)true;
 
 				// Process JSON response
@@ -171,7 +167,7 @@ namespace App.Classes.Managers
 			}
 			else
 			{
-				var responseContent = await response.Content.ReadAsStringAsync();
+				await response.Content.ReadAsStringAsync();
 			}
 
 			return default(T);

@@ -42,7 +42,7 @@ namespace App.Classes.Screens
 
       
 
-        void SearchBarCustomer_TextChanged(System.Object sender, Xamarin.Forms.TextChangedEventArgs e)
+        void SearchBarCustomer_TextChanged(object sender, TextChangedEventArgs e)
         {
             // An empty or whitespace query restores the full, unfiltered collection.
             if (String.IsNullOrWhiteSpace(e.NewTextValue))
@@ -126,23 +126,21 @@ namespace App.Classes.Screens
                     OnPropertyChanged("IsLoadedData");
                     if (result != null && result.responseCode == 200)
                     {
+                        BindingContext = null;
+                        if (DataSource == null)
                         {
-                            BindingContext = null;
-                            if (DataSource == null)
-                            {
-                                DataSource = new ObservableCollection<CustomerCellViewModel>();
-                            }
-                            else
-                            {
-                                DataSource.Clear();
-                            }
-                            // Reads CustomerListResult without a null check; a 200 response
-                            // lacking it throws here.
-                            _customerList = result.CustomerListResult.Customer;
-                            addListCustomerToListView();
-
-                            BindingContext = this;
+                            DataSource = new ObservableCollection<CustomerCellViewModel>();
                         }
+                        else
+                        {
+                            DataSource.Clear();
+                        }
+                        // Reads CustomerListResult without a null check; a 200 response
+                        // lacking it throws here.
+                        _customerList = result.CustomerListResult.Customer;
+                        addListCustomerToListView();
+
+                        BindingContext = this;
                     }
                 });
 

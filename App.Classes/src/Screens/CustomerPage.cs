@@ -156,11 +156,7 @@ namespace App.Classes.Screens
                 if (pollingPeriodMinutes > 0)
                 {
                     this.syncJobTimer = new SyncGasInfoTimer(
-                        TimeSpan.FromMinutes(pollingPeriodMinutes), 
-                        delegate
-                        {
-                            this.StartJobSchedulerAction();
-                        });
+                        TimeSpan.FromMinutes(pollingPeriodMinutes), this.StartJobSchedulerAction);
 
                     this.syncJobTimer.Start();
                 }

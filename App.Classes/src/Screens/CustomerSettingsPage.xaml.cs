@@ -148,8 +148,8 @@ namespace App.Classes.Screens
 			var action = await this.DisplayActionSheet("Chọn loại bình gas", "Cancel", null, items);
 			if (action != null) {
 				for (int i = 0; i < items.Length; i++) {
-					if (action.Equals (items.GetValue (i))) {
-						this.Entry1.Text = (string)items.GetValue (i);
+					if (action.Equals (items[i])) {
+						this.Entry1.Text = items[i];
 					}
 				}
 			}
@@ -253,9 +253,6 @@ namespace App.Classes.Screens
 			if (string.IsNullOrEmpty (deviceId)) {
 				return;
 			}
-
-			var deviceDetails = Global.Instance.DeviceId;
-			var customerCode = Global.Instance.DeviceName;
 
 			if (!Global.Instance.IsConnectionAvailable ()) {
 				Device.BeginInvokeOnMainThread (() => {

@@ -52,8 +52,7 @@ namespace App.Classes.Screens
 		/// </summary>
 		private ZXingBarcodeImageView GenerateQR(string codeValue)
 		{
-			var barcodeFormat = ZXing.BarcodeFormat.QR_CODE;
-			var barcode = new ZXingBarcodeImageView { BarcodeFormat = barcodeFormat };
+			var barcode = new ZXingBarcodeImageView { BarcodeFormat = ZXing.BarcodeFormat.QR_CODE };
 
 			barcode.BarcodeOptions = new ZXing.QrCode.QrCodeEncodingOptions
 				{
@@ -109,9 +108,6 @@ namespace App.Classes.Screens
 			if (string.IsNullOrEmpty (deviceId)) {
 				return;
 			}
-
-			var deviceDetails = Global.Instance.DeviceId;
-			var customerCode = Global.Instance.DeviceName;
 
 			if (!Global.Instance.IsConnectionAvailable ()) {
 				Device.BeginInvokeOnMainThread (() => {

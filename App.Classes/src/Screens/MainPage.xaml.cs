@@ -155,7 +155,7 @@ namespace App.Classes.Screens
             Container.Children.Add(grid);
 
             // Do binding
-            carousel.SetBinding(CarouselView.FormsPlugin.Abstractions.CarouselViewControl.ItemsSourceProperty, "CarouselItemSource");
+            carousel.SetBinding(CarouselViewControl.ItemsSourceProperty, "CarouselItemSource");
         }
 
         #endregion
@@ -388,7 +388,7 @@ namespace App.Classes.Screens
 
         void OnGasInfoSavedHandler(DisplayGasInfo displayGasInfo)
         {
-            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => {
+            Device.BeginInvokeOnMainThread(() => {
                 if (displayGasInfo != null)
                 {
                     this.DisplayGasInfo = displayGasInfo;

@@ -79,7 +79,7 @@ namespace App.Classes.Screens
                 // The unregister entry is added only when a stored registration has a non-empty
                 // device id.
                 var registeredDevice = StorageManager.Instance.RegisterDevice();
-                if (!(registeredDevice == null || string.IsNullOrEmpty(registeredDevice.deviceId)))
+                if (registeredDevice != null && !string.IsNullOrEmpty(registeredDevice.deviceId))
                 {
                     var menuUnregister = new MenuModel(ThemeManager.menu_5, ThemeManager.Ic_Logout);
                     _menuItems.Add(menuUnregister);
@@ -111,7 +111,7 @@ namespace App.Classes.Screens
             if (Global.Instance.IsAdminApplication())
             {
                 var userLogin = StorageManager.Instance.ActivedUser();
-                if (!(userLogin == null || string.IsNullOrEmpty(userLogin.activeToken)))
+                if (userLogin != null && !string.IsNullOrEmpty(userLogin.activeToken))
                 {
                     if (userLogin.userName != null)
                         NameLbl.Text = userLogin.userName;
@@ -137,7 +137,7 @@ namespace App.Classes.Screens
             else
             {
                 var registeredDevice = StorageManager.Instance.RegisterDevice();
-                if (!(registeredDevice == null || string.IsNullOrEmpty(registeredDevice.deviceId)))
+                if (registeredDevice != null && !string.IsNullOrEmpty(registeredDevice.deviceId))
                 {
                     // A registration with no customer or no name falls back to the generic label.
                     if (registeredDevice.customer?.name != null)
@@ -149,7 +149,7 @@ namespace App.Classes.Screens
 
                     // Both the row and the label are hidden when there is no phone; the staff
                     // branch hides only the row.
-                    if (registerPhone==null || string.IsNullOrEmpty(registerPhone))
+                    if (string.IsNullOrEmpty(registerPhone))
                     {
                         PhoneConrainer.IsVisible = false;
                         PhoneLbl.IsVisible = false;
@@ -178,8 +178,7 @@ namespace App.Classes.Screens
             {
                 return;
             }
-            var tmpMenu = (MenuModel)e.SelectedItem;
-            string menuTitle = tmpMenu.Title;
+            string menuTitle = ((MenuModel)e.SelectedItem).Title;
            
             // Selection is cleared so the same entry can be picked again later.
             mListView.SelectedItem = null;

@@ -284,8 +284,7 @@ namespace App.Classes.Screens
         async void UpdateFirebaseToken()
         {
             // The token sent is always null here.
-            string firebaseToken = null;
-            await ApiManager.Instance.UpdateFirebaseToken(firebaseToken);
+            await ApiManager.Instance.UpdateFirebaseToken(null);
         }
 
 

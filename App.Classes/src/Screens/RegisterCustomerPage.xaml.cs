@@ -271,7 +271,7 @@ namespace App.Classes.Screens
 
                         // The local insert result is not checked; the main page is refreshed
                         // whether or not the insert succeeded.
-                        var success = await DataManager.Instance.InsertCustomerAsync(customerInfo);
+                        await DataManager.Instance.InsertCustomerAsync(customerInfo);
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             // Only a 200 response stores the customer and refreshes the main page;

@@ -159,12 +159,10 @@ namespace App.Classes.Screens
 
         void HandleAddToCart(ShoppingModel shopping)
         {
-            numberProductAddToCart = numberProductAddToCart + 1;
+            numberProductAddToCart++;
             if(numberAndTypeGasBox.ContainsKey(shopping.Name))
             {
-                var number = numberAndTypeGasBox[shopping.Name];
-                number = number + 1;
-                numberAndTypeGasBox[shopping.Name] = number;
+                numberAndTypeGasBox[shopping.Name]++;
             } else
             {
                 numberAndTypeGasBox.Add(shopping.Name, 1);
@@ -188,7 +186,7 @@ namespace App.Classes.Screens
             await CheckOutButton.FadeTo(1, 1000);
         }
 
-        void Handle_Clicked(object sender, System.EventArgs e)
+        void Handle_Clicked(object sender, EventArgs e)
         {
             OpenShoppingManagerPage();
         }

@@ -41,7 +41,7 @@ namespace App.Classes.Screens
                 ShowPopUpChooseSearchRange();
             }, ToolbarItemOrder.Default, 0));
 
-            var map = mapView as Xamarin.Forms.GoogleMaps.Map;
+            var map = mapView;
             map.UiSettings.CompassEnabled = true;
             map.UiSettings.MyLocationButtonEnabled = false;
             map.UiSettings.ZoomControlsEnabled = true;
@@ -121,7 +121,7 @@ namespace App.Classes.Screens
             Device.BeginInvokeOnMainThread(() =>
             {
                 Global.Instance.HideHud();
-                var map = mapView as Map;
+                var map = mapView;
                 map.Circles.Clear();
                 map.Pins.Clear();
                 map.MyLocationEnabled = showUserLocation;
@@ -174,7 +174,7 @@ namespace App.Classes.Screens
                             Position = position,
                             Label = pinLabel + (string.IsNullOrEmpty(store.PhoneNumber) ? "" : (" - SĐT: " + store.PhoneNumber)),
                             Address = store.Address,
-                            Icon = Xamarin.Forms.GoogleMaps.BitmapDescriptorFactory.DefaultMarker(isFirst ? Color.Red : Color.Orange),
+                            Icon = BitmapDescriptorFactory.DefaultMarker(isFirst ? Color.Red : Color.Orange),
                             Tag = store
                         };
                         isFirst = false;
@@ -189,10 +189,9 @@ namespace App.Classes.Screens
 
         private void OnMapPinClicked(object sender, EventArgs e)
         {
-            object tag = (sender as Pin).Tag;
-            if (tag is Store) {
-                UpdateBottomView(tag as Store);
-            };
+            if ((sender as Pin).Tag is Store store) {
+                UpdateBottomView(store);
+            }
         }
         private void UpdateBottomView(Store store, bool show = true)
         {
@@ -306,9 +305,7 @@ namespace App.Classes.Screens
 
                 // At most two suggestions are shown at 50 units each, so the list is 0, 50 or 100
                 // high and the rest scroll.
-                int itemCount = (sources.Count > 2 ? 2 : sources.Count);
-                double height = (itemCount)*50;
-                AddressListview.HeightRequest = height;
+                AddressListview.HeightRequest = (sources.Count > 2 ? 2 : sources.Count) * 50;
                 AddressListview.IsVisible = true;
                 UpdateBottomView(null, false);
             }
@@ -329,7 +326,7 @@ namespace App.Classes.Screens
             {
                 for (var i = 0; i < items.Length; i++)
                 {
-                    if (action.Equals(items.GetValue(i)))
+                    if (action.Equals(items[i]))
                     {
                         // Index 0 recentres on the nearest area at normal zoom; index 1 repeats
                         // the search with the wider 6 km view.

@@ -248,11 +248,6 @@ namespace App.Classes.Screens
 
         private async void UnregisterDevice()
         {
-            // deviceId and deviceName are read but not used; the request sends only the scanned
-            // BarCode.
-            var deviceId = Global.Instance.DeviceId;
-            var deviceName = Global.Instance.DeviceName;
-
             Global.Instance.ShowHud("");
             if (!Global.Instance.IsConnectionAvailable())
             {

@@ -9,8 +9,8 @@ namespace App.Droid.Classes
 	{
 		public void Show()
 		{
-			// A duration of -1 keeps the indicator up until Dismiss is called, and the clear mask
-			// blocks touches on the screen behind it.
+			// Progress -1 shows a plain spinner; with no timeout it stays up until Dismiss is called,
+			// and the clear mask blocks touches on the screen behind it.
 			AndroidHUD.AndHUD.Shared.Show(Xamarin.Forms.Forms.Context, null, -1, AndroidHUD.MaskType.Clear);
 		}
 

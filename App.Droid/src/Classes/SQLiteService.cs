@@ -22,10 +22,7 @@ namespace App.Droid.Classes
 			// The one locked connection is returned by the factory every time, so all async work
 			// on this handle shares it and is serialised.
 			var connectionWithLock = new SQLiteConnectionWithLock(platform, connectionString);
-			var factory = new Func<SQLiteConnectionWithLock>(() => { return connectionWithLock; });
-
-			var asyncConnection = new SQLiteAsyncConnection(factory);
-			return asyncConnection;
+			return new SQLiteAsyncConnection(() => connectionWithLock);
 		}
 	}
 }
