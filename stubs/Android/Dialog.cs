@@ -40,8 +40,8 @@ namespace Android.App
 
     public class AlertDialog : Dialog
     {
-        public const int ButtonPositive = -1;
-        public const int ButtonNegative = -2;
+        private const int ButtonPositive = -1;
+        private const int ButtonNegative = -2;
 
         readonly List<KeyValuePair<string, int>> choices = new List<KeyValuePair<string, int>>();
         readonly Dictionary<int, EventHandler<DialogClickEventArgs>> handlers = new Dictionary<int, EventHandler<DialogClickEventArgs>>();

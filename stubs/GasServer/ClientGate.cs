@@ -90,103 +90,103 @@ namespace SupplierServer
             };
         }
 
-        string Handle(string kind, string session, JObject o)
+        string Handle(string kind, string session, JObject body)
         {
             switch (kind)
             {
-                case "user-activate": return UserActivate(o);
-                case "customer-search": return CustomerSearch(SessionOf(session), o);
-                case "customer-list": return CustomerList(SessionOf(session), o);
-                case "device-register": return DeviceRegister(session, o);
-                case "device-unregister": return DeviceUnregister(SessionOf(session), o);
-                case "device-info": return DeviceInfo(SessionOf(session), o);
-                case "customer-last-used": return CustomerLastUsed(o);
-                case "customer-history-sync": return CustomerHistory(o);
-                case "gas-info-update": return GasInfoUpdate(o);
-                case "app-config": return AppConfig(o);
-                case "store-search": return StoreSearch(o);
-                default: return FirebaseToken(o);
+                case "user-activate": return UserActivate(body);
+                case "customer-search": return CustomerSearch(SessionOf(session), body);
+                case "customer-list": return CustomerList(SessionOf(session), body);
+                case "device-register": return DeviceRegister(session, body);
+                case "device-unregister": return DeviceUnregister(SessionOf(session), body);
+                case "device-info": return DeviceInfo(SessionOf(session), body);
+                case "customer-last-used": return CustomerLastUsed(body);
+                case "customer-history-sync": return CustomerHistory(body);
+                case "gas-info-update": return GasInfoUpdate(body);
+                case "app-config": return AppConfig(body);
+                case "store-search": return StoreSearch(body);
+                default: return FirebaseToken(body);
             }
         }
 
-        string UserActivate(JObject o)
+        string UserActivate(JObject body)
         {
-            var name = Str(o, "user_name");
-            var active = Str(o, "active_token");
+            var name = Str(body, "user_name");
+            var active = Str(body, "active_token");
             if (!string.IsNullOrEmpty(name) || string.IsNullOrEmpty(active))
             {
                 var user = _data.Users.FirstOrDefault(u => string.Equals(u.UserName, name, StringComparison.OrdinalIgnoreCase));
-                if (user == null || user.Pwd != Str(o, "pwd"))
+                if (user == null || user.Pwd != Str(body, "pwd"))
                 {
                     throw new Refusal(401, "Sai tên đăng nhập hoặc mật khẩu");
                 }
                 var token = Guid.NewGuid().ToString("N");
-                _sessions[token] = new Session { User = user, PhoneId = Str(o, "phone_id"), PhoneName = Str(o, "phone_name") };
-                FillUser(o, token);
+                _sessions[token] = new Session { User = user, PhoneId = Str(body, "phone_id"), PhoneName = Str(body, "phone_name") };
+                FillUser(body, token);
                 return "Kích hoạt thành công";
             }
             if (_sessions.ContainsKey(active))
             {
-                FillUser(o, active);
+                FillUser(body, active);
             }
             else
             {
-                o["is_activated"] = false;
+                body["is_activated"] = false;
             }
             return null;
         }
 
-        void FillUser(JObject o, string token)
+        void FillUser(JObject body, string token)
         {
             var s = _sessions[token];
             var store = StoreOf(s.User.StoreCode);
-            o["user_name"] = s.User.UserName;
-            o["user_code"] = s.User.UserCode;
-            o["pwd"] = null;
-            o["phone_id"] = s.PhoneId;
-            o["phone_name"] = s.PhoneName;
-            o["phone_number"] = s.User.PhoneNumber;
-            o["active_token"] = token;
-            o["store_code"] = store?.Code;
-            o["store_name"] = store?.Name;
-            o["store_address"] = store?.Address;
-            o["is_activated"] = true;
+            body["user_name"] = s.User.UserName;
+            body["user_code"] = s.User.UserCode;
+            body["pwd"] = null;
+            body["phone_id"] = s.PhoneId;
+            body["phone_name"] = s.PhoneName;
+            body["phone_number"] = s.User.PhoneNumber;
+            body["active_token"] = token;
+            body["store_code"] = store?.Code;
+            body["store_name"] = store?.Name;
+            body["store_address"] = store?.Address;
+            body["is_activated"] = true;
         }
 
-        string CustomerSearch(Session s, JObject o)
+        string CustomerSearch(Session s, JObject body)
         {
-            var phone = Digits(Str(o, "phone_number"));
-            o["customer"] = new JArray(_data.Customers
+            var phone = Digits(Str(body, "phone_number"));
+            body["customer"] = new JArray(_data.Customers
                 .Where(c => c.StoreCode == s.User.StoreCode && phone.Length > 0 && c.Phones.Any(p => Digits(p).Contains(phone)))
                 .Select(CustomerJson));
             return null;
         }
 
-        string CustomerList(Session s, JObject o)
+        string CustomerList(Session s, JObject body)
         {
-            var userCode = Str(o, "user_code") ?? s.User.UserCode;
+            var userCode = Str(body, "user_code") ?? s.User.UserCode;
             var user = _data.Users.FirstOrDefault(u => u.UserCode == userCode)
                 ?? throw new Refusal(407, "Không tìm thấy nhân viên " + userCode);
-            o["customer"] = new JArray(_data.Customers.Where(c => c.StoreCode == user.StoreCode).Select(CustomerJson));
+            body["customer"] = new JArray(_data.Customers.Where(c => c.StoreCode == user.StoreCode).Select(CustomerJson));
             return null;
         }
 
-        string DeviceRegister(string session, JObject o)
+        string DeviceRegister(string session, JObject body)
         {
-            var customerCode = Str(o, "customer_code");
+            var customerCode = Str(body, "customer_code");
             bool staff = !string.IsNullOrEmpty(session) || !string.IsNullOrEmpty(customerCode);
             var s = staff ? SessionOf(session) : null;
-            var device = DeviceOf(Str(o, "device_id"));
+            var device = DeviceOf(Str(body, "device_id"));
             CustomerData customer;
             if (staff)
             {
-                var phone = Digits(Str(o, "phone_number"));
+                var phone = Digits(Str(body, "phone_number"));
                 customer = string.IsNullOrEmpty(customerCode)
                     ? _data.Customers.FirstOrDefault(c => phone.Length > 0 && c.Phones.Any(p => Digits(p) == phone))
                     : _data.Customers.FirstOrDefault(c => c.Code == customerCode);
                 if (customer == null)
                 {
-                    throw new Refusal(405, "Không tìm thấy khách hàng " + (customerCode ?? Str(o, "phone_number")));
+                    throw new Refusal(405, "Không tìm thấy khách hàng " + (customerCode ?? Str(body, "phone_number")));
                 }
                 if (device.CustomerCode != null && device.CustomerCode != customer.Code)
                 {
@@ -197,24 +197,24 @@ namespace SupplierServer
                     other.CustomerCode = null;
                 }
                 device.CustomerCode = customer.Code;
-                o["user_code"] = s.User.UserCode;
+                body["user_code"] = s.User.UserCode;
             }
             else
             {
                 customer = _data.Customers.FirstOrDefault(c => c.Code == device.CustomerCode)
                     ?? throw new Refusal(409, "Thiết bị " + device.DeviceId + " chưa được đăng ký cho khách hàng nào");
             }
-            o["device_id"] = device.DeviceId;
-            o["customer_code"] = customer.Code;
-            o["phone_number"] = Str(o, "phone_number") ?? customer.Phones.FirstOrDefault(p => !string.IsNullOrEmpty(p));
-            o["store_code"] = customer.StoreCode;
-            o["customer"] = CustomerJson(customer);
+            body["device_id"] = device.DeviceId;
+            body["customer_code"] = customer.Code;
+            body["phone_number"] = Str(body, "phone_number") ?? customer.Phones.FirstOrDefault(p => !string.IsNullOrEmpty(p));
+            body["store_code"] = customer.StoreCode;
+            body["customer"] = CustomerJson(customer);
             return "Đăng ký thiết bị thành công";
         }
 
-        string DeviceUnregister(Session s, JObject o)
+        string DeviceUnregister(Session s, JObject body)
         {
-            var device = DeviceOf(Str(o, "device_id"));
+            var device = DeviceOf(Str(body, "device_id"));
             if (device.CustomerCode == null)
             {
                 throw new Refusal(409, "Thiết bị " + device.DeviceId + " chưa được đăng ký cho khách hàng nào");
@@ -223,79 +223,79 @@ namespace SupplierServer
             return "Hủy đăng ký thiết bị thành công";
         }
 
-        string DeviceInfo(Session s, JObject o)
+        string DeviceInfo(Session s, JObject body)
         {
-            var device = DeviceOf(Str(o, "device_id"));
+            var device = DeviceOf(Str(body, "device_id"));
             var lastUsed = _data.Customers.FirstOrDefault(c => c.Code == device.CustomerCode)?.LastUsed;
             var gas = device.GrossWeight - (lastUsed?.GasBottleWeight ?? 0) - (lastUsed?.RegulatorWeight ?? 0);
-            o["device_id"] = device.DeviceId;
-            o["customer_code"] = device.CustomerCode;
-            o["gas_weight"] = Math.Round(Math.Max(0, gas), 1);
-            o["gas_total_weight"] = lastUsed?.GasWeight ?? 12;
-            o["temperature"] = device.Temperature;
-            o["gas_leakage"] = device.GasLeakage;
-            o["last_update_time"] = Time(device.Time);
+            body["device_id"] = device.DeviceId;
+            body["customer_code"] = device.CustomerCode;
+            body["gas_weight"] = Math.Round(Math.Max(0, gas), 1);
+            body["gas_total_weight"] = lastUsed?.GasWeight ?? 12;
+            body["temperature"] = device.Temperature;
+            body["gas_leakage"] = device.GasLeakage;
+            body["last_update_time"] = Time(device.Time);
             return null;
         }
 
-        string CustomerLastUsed(JObject o)
+        string CustomerLastUsed(JObject body)
         {
-            var u = CustomerOf(Str(o, "customer_code")).LastUsed;
+            var u = CustomerOf(Str(body, "customer_code")).LastUsed;
             if (u != null)
             {
-                o["gas_name"] = u.GasName;
-                o["gas_code"] = u.GasCode;
-                o["gas_bottle_name"] = u.GasBottleName;
-                o["gas_bottle_code"] = u.GasBottleCode;
-                o["gas_weight"] = u.GasWeight;
-                o["gas_bottle_weight"] = u.GasBottleWeight;
-                o["regulator_weight"] = u.RegulatorWeight;
-                o["last_used_date"] = Time(u.Date);
+                body["gas_name"] = u.GasName;
+                body["gas_code"] = u.GasCode;
+                body["gas_bottle_name"] = u.GasBottleName;
+                body["gas_bottle_code"] = u.GasBottleCode;
+                body["gas_weight"] = u.GasWeight;
+                body["gas_bottle_weight"] = u.GasBottleWeight;
+                body["regulator_weight"] = u.RegulatorWeight;
+                body["last_used_date"] = Time(u.Date);
             }
             return null;
         }
 
-        string CustomerHistory(JObject o)
+        string CustomerHistory(JObject body)
         {
-            o["customer_history"] = new JArray(CustomerOf(Str(o, "customer_code")).History.Select(h => h.DeepClone()));
+            body["customer_history"] = new JArray(CustomerOf(Str(body, "customer_code")).History.Select(h => h.DeepClone()));
             return null;
         }
 
-        string GasInfoUpdate(JObject o)
+        string GasInfoUpdate(JObject body)
         {
-            var code = Str(o, "customer_code");
+            var code = Str(body, "customer_code");
             if (string.IsNullOrEmpty(code))
             {
-                code = DeviceOf(Str(o, "device_id")).CustomerCode;
+                code = DeviceOf(Str(body, "device_id")).CustomerCode;
             }
             var customer = CustomerOf(code);
             var weights = new[] { "gas_weight", "gas_bottle_weight", "regulator_weight" };
-            if (weights.Any(w => o[w] != null && (float)o[w] < 0))
+            if (weights.Any(w => body[w] != null && (float)body[w] < 0))
             {
                 throw new Refusal(422, "Khối lượng không hợp lệ");
             }
             var u = customer.LastUsed ??= new LastUsedData { Date = DateTime.Now.Date };
-            u.GasWeight = (float?)o["gas_weight"] ?? u.GasWeight;
-            u.GasBottleWeight = (float?)o["gas_bottle_weight"] ?? u.GasBottleWeight;
-            u.RegulatorWeight = (float?)o["regulator_weight"] ?? u.RegulatorWeight;
-            o["customer_code"] = customer.Code;
-            o["gas_weight"] = u.GasWeight;
-            o["gas_bottle_weight"] = u.GasBottleWeight;
-            o["regulator_weight"] = u.RegulatorWeight;
+            u.GasWeight = (float?)body["gas_weight"] ?? u.GasWeight;
+            u.GasBottleWeight = (float?)body["gas_bottle_weight"] ?? u.GasBottleWeight;
+            u.RegulatorWeight = (float?)body["regulator_weight"] ?? u.RegulatorWeight;
+            body["customer_code"] = customer.Code;
+            body["gas_weight"] = u.GasWeight;
+            body["gas_bottle_weight"] = u.GasBottleWeight;
+            body["regulator_weight"] = u.RegulatorWeight;
             return "Cập nhật thành công";
         }
 
-        string AppConfig(JObject o)
+        string AppConfig(JObject body)
         {
-            o.Merge(_data.AppConfig);
-            o["last_update_time"] = Time(_started);
+            body.Merge(_data.AppConfig);
+            body["last_update_time"] = Time(_started);
             return null;
         }
 
-        string StoreSearch(JObject o)
+        string StoreSearch(JObject body)
         {
-            double lat = (double?)o["latitude"] ?? 0, lng = (double?)o["longitude"] ?? 0;
-            o["store"] = new JArray(_data.Stores
+            double lat = (double?)body["latitude"] ?? 0, lng = (double?)body["longitude"] ?? 0;
+            body["store"] = new JArray(_data.Stores
                 .Select(st => new { st, m = Maps.Haversine(lat, lng, st.Latitude, st.Longitude) })
                 .Where(x => x.m <= _data.StoreSearchRadiusKm * 1000)
                 .OrderBy(x => x.m)
@@ -313,20 +313,20 @@ namespace SupplierServer
             return null;
         }
 
-        string FirebaseToken(JObject o)
+        string FirebaseToken(JObject body)
         {
-            var active = Str(o, "active_token");
+            var active = Str(body, "active_token");
             if (!string.IsNullOrEmpty(active))
             {
-                SessionOf(active).FirebaseToken = Str(o, "token");
+                SessionOf(active).FirebaseToken = Str(body, "token");
                 return null;
             }
-            var deviceId = Str(o, "device_id");
+            var deviceId = Str(body, "device_id");
             if (!string.IsNullOrEmpty(deviceId))
             {
                 DeviceOf(deviceId);
             }
-            _firebaseTokens[Str(o, "phone_id") ?? deviceId ?? ""] = Str(o, "token");
+            _firebaseTokens[Str(body, "phone_id") ?? deviceId ?? ""] = Str(body, "token");
             return null;
         }
 
@@ -374,9 +374,9 @@ namespace SupplierServer
             };
         }
 
-        static string Str(JObject o, string key)
+        static string Str(JObject body, string key)
         {
-            var t = o[key];
+            var t = body[key];
             return t == null || t.Type == JTokenType.Null ? null : t.ToString();
         }
 

@@ -91,7 +91,7 @@ namespace SupplierServer
 
         void Serve(HttpListenerContext context)
         {
-            int status = 200;
+            int status = (int)HttpStatusCode.OK;
             JObject reply;
             try
             {
@@ -99,12 +99,12 @@ namespace SupplierServer
             }
             catch (Exception ex) when (ex is JsonException || ex is FormatException || ex is InvalidCastException || ex is ArgumentException)
             {
-                status = 400;
+                status = (int)HttpStatusCode.BadRequest;
                 reply = Refused(400, "Yêu cầu không hợp lệ");
             }
             catch (Exception ex)
             {
-                status = 500;
+                status = (int)HttpStatusCode.InternalServerError;
                 reply = Refused(500, ex.Message);
             }
             try
@@ -136,7 +136,7 @@ namespace SupplierServer
                 var reply = envelope == null ? null : _gate.Answer(envelope);
                 if (reply == null)
                 {
-                    status = 400;
+                    status = (int)HttpStatusCode.BadRequest;
                     return Refused(400, "Yêu cầu không hợp lệ");
                 }
                 return reply;
@@ -149,7 +149,7 @@ namespace SupplierServer
             {
                 return Maps.DistanceMatrix(Query(request, "origins"), Query(request, "destinations"));
             }
-            status = 404;
+            status = (int)HttpStatusCode.NotFound;
             return Refused(404, "Not found: " + request.HttpMethod + " " + path);
         }
 

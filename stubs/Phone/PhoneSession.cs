@@ -100,8 +100,7 @@ namespace Phone
                     OnScreen(screen => Act(screen, Unquote(rest), t => t.Tap, "tap"));
                     break;
                 case "type":
-                    var text = "";
-                    var target = FirstWord(rest, out text);
+                    var target = FirstWord(rest, out var text);
                     if (target == "dialog")
                         Invoke(() =>
                         {

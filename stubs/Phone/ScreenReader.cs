@@ -163,11 +163,11 @@ namespace Phone
             var label = name == null ? "" : " " + name;
             switch (element)
             {
-                case Label text:
-                    var value = Flat(text.Text ?? text.FormattedText?.ToString());
+                case Label labelView:
+                    var value = Flat(labelView.Text ?? labelView.FormattedText?.ToString());
                     if (!string.IsNullOrEmpty(value))
                         Lines.Add(value);
-                    Tappable(Add(text, value), text);
+                    Tappable(Add(labelView, value), labelView);
                     return;
                 case Button button:
                     var caption = string.IsNullOrEmpty(button.Text) ? ImageName(button.ImageSource) : button.Text;

@@ -68,7 +68,7 @@ namespace Xamarin.Forms.Platform.Android
             get
             {
                 lock (gate)
-                    return timers.Count == 0 ? (TimeSpan?)null : timers.Min(t => t.Due);
+                    return timers.Count == 0 ? null : timers.Min(t => t.Due);
             }
         }
 
