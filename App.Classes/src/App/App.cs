@@ -81,7 +81,7 @@ namespace App
             ShowMainPage();
         }
 
-        public void ToogleMenu(bool show)
+        public void ToggleMenu(bool show)
         {
             var masterDetailPage = MainPage as MasterDetailPage;
             if (masterDetailPage != null)

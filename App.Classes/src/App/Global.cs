@@ -28,7 +28,7 @@ namespace App
 
         public string DeviceId { get; private set; }
         public string DeviceName { get; private set; }
-        public string Appversion { get; private set; }
+        public string AppVersion { get; private set; }
 
         /// <summary>
         /// Order matters. Services come first because SetupVariables reads DeviceService. The
@@ -96,7 +96,7 @@ namespace App
         {
             DeviceName = DeviceService.GetDeviceName();
             DeviceId = DeviceService.GetUniqueId();
-            Appversion = DeviceService.GetAppVersion();
+            AppVersion = DeviceService.GetAppVersion();
         }
     }
 }

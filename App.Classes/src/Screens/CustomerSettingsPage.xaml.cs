@@ -79,7 +79,7 @@ namespace App.Classes.Screens
 				this.Entry3.Text = "--";
 			}
 
-			this.AppVersion = Global.Instance.Appversion;
+			this.AppVersion = Global.Instance.AppVersion;
 			this.SetupClickHandlers ();
 		}
 

@@ -27,7 +27,7 @@ namespace App.Classes.Screens
         void InitializeMenu()
         {
             // Footer shows the settings title, a space and the app version.
-            FooterValue = ThemeManager.setting_title_4 + ' ' + Global.Instance.Appversion;
+            FooterValue = ThemeManager.setting_title_4 + ' ' + Global.Instance.AppVersion;
             _menuItems = new ObservableCollection<MenuModel>();
 
 
@@ -182,7 +182,7 @@ namespace App.Classes.Screens
            
             // Selection is cleared so the same entry can be picked again later.
             mListView.SelectedItem = null;
-            App.CurrentApp.ToogleMenu(false);
+            App.CurrentApp.ToggleMenu(false);
             // Items are matched by their display title, so two entries sharing a title would run
             // the first matching branch.
             if (menuTitle.Equals(ThemeManager.menu_0))

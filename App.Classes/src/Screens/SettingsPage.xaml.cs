@@ -11,7 +11,7 @@ namespace App.Classes.Screens
             SetupClickHandlers();
             // Label reads as the localized caption followed by a space and the version, for
             // example caption "Version" and version "1.2" give "Version 1.2".
-            AppVersion.Text = ThemeManager.setting_title_4 + " " + Global.Instance.Appversion;
+            AppVersion.Text = ThemeManager.setting_title_4 + " " + Global.Instance.AppVersion;
         }
 
         void SetupClickHandlers()
