@@ -76,10 +76,6 @@ namespace App.Classes.Managers
                     return default(T);
                 }
             }
-            else
-            {
-                await response.Content.ReadAsStringAsync();
-            }
 
             return default(T);
         }

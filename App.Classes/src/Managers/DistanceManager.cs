@@ -110,10 +110,6 @@ namespace App.Classes.Managers
 				{
 				}
 			}
-			else
-			{
-				await response.Content.ReadAsStringAsync();
-			}
 
 			return default(T);
 		}

@@ -165,10 +165,6 @@ namespace App.Classes.Managers
 				{
 				}
 			}
-			else
-			{
-				await response.Content.ReadAsStringAsync();
-			}
 
 			return default(T);
 		}

@@ -149,8 +149,8 @@ namespace App.Classes.Screens
 
             if (syncJobTimer == null)
             {
-                // The config value is in minutes; e.g. 5 gives a
-                // 5-minute period. Zero or negative disables polling entirely.
+                // The config value is in minutes; e.g. 5 gives a 5-minute period. Zero or negative
+                // disables polling entirely.
                 float pollingPeriodMinutes = StorageManager.Instance.AppConfig().poolingPeriod_m;
 
                 if (pollingPeriodMinutes > 0)

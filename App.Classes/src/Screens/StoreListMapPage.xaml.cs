@@ -41,14 +41,13 @@ namespace App.Classes.Screens
                 ShowPopUpChooseSearchRange();
             }, ToolbarItemOrder.Default, 0));
 
-            var map = mapView;
-            map.UiSettings.CompassEnabled = true;
-            map.UiSettings.MyLocationButtonEnabled = false;
-            map.UiSettings.ZoomControlsEnabled = true;
-            map.MyLocationEnabled = false;
+            mapView.UiSettings.CompassEnabled = true;
+            mapView.UiSettings.MyLocationButtonEnabled = false;
+            mapView.UiSettings.ZoomControlsEnabled = true;
+            mapView.MyLocationEnabled = false;
 
             // Tapping the map hides the suggestion list and the store details panel.
-            map.MapClicked += (sender, e) =>
+            mapView.MapClicked += (sender, e) =>
             {
                 UpdateSuggestionAndShow(false);
             };
@@ -121,10 +120,9 @@ namespace App.Classes.Screens
             Device.BeginInvokeOnMainThread(() =>
             {
                 Global.Instance.HideHud();
-                var map = mapView;
-                map.Circles.Clear();
-                map.Pins.Clear();
-                map.MyLocationEnabled = showUserLocation;
+                mapView.Circles.Clear();
+                mapView.Pins.Clear();
+                mapView.MyLocationEnabled = showUserLocation;
                 nearestPosition = new Position(latitude, longitude);
 
                 // Without a user position the coordinates carry nothing meaningful, so the first
@@ -148,7 +146,7 @@ namespace App.Classes.Screens
                     FillColor = Color.FromRgba(0x00, 0x00, 0xFF, 0x20)
                 };
 
-                map.Circles.Add(circle);
+                mapView.Circles.Add(circle);
 
 
                 if (stores?.Count > 0)
@@ -179,11 +177,11 @@ namespace App.Classes.Screens
                         };
                         isFirst = false;
                         pin.Clicked += OnMapPinClicked;
-                        map.Pins.Add(pin);
+                        mapView.Pins.Add(pin);
                     }
                 }
 
-                map.MoveToRegion(MapSpan.FromCenterAndRadius(nearestPosition, Distance.FromKilometers(all ? 6 : 3)), false);
+                mapView.MoveToRegion(MapSpan.FromCenterAndRadius(nearestPosition, Distance.FromKilometers(all ? 6 : 3)), false);
             });
         }
 
